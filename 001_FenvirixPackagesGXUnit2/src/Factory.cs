@@ -1,4 +1,3 @@
-using Fenvirix.Packages.GXUnit2.FileComponent;
 using Fenvirix.Packages.GXUnit2.GXComponent;
 
 namespace Fenvirix.Packages.GXUnit2

@@ -13,12 +13,9 @@ using Artech.Architecture.Common.Packages;
 using Artech.Architecture.Common.Services;
 using Artech.Architecture.UI.Framework.Services;
 
-using Fenvirix.Utils;
 using Fenvirix.Packages.GXUnit2.GXComponent;
-using Fenvirix.Packages.GXUnit2.Dialogs;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using Fenvirix.Packages.GXUnit2.FileComponent;
 
 namespace Fenvirix.Packages.GXUnit2
 {
@@ -113,7 +110,7 @@ namespace Fenvirix.Packages.GXUnit2
             KBObjectCategoryDescriptor category = new KBObjectCategoryDescriptor(
                 new Guid("b699f0e2-cc4f-4a49-a6fa-9957776479a5"), //GUID
                 "Test",
-                Resources.Folder
+                Properties.Resources.Folder
                 );
 
             base.AddCategory(category.Id,

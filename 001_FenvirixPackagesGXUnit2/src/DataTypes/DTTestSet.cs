@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Artech.Architecture.Common.Objects;
-using Artech.Architecture.Common.Attributes;
 
 namespace Fenvirix.Packages.GXUnit2.DataTypes
 {    

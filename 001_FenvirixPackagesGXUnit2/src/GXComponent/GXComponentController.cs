@@ -10,14 +10,10 @@ using Artech.Architecture.UI.Framework.Services;
 using Artech.Architecture.Common.Objects;
 using Artech.Architecture.Common.Collections;
 using Fenvirix.Packages.GXUnit2.DataTypes;
-using Fenvirix.Packages.GXUnit2.MetadataLogComponent;
 using Fenvirix.Packages.GXUnit2.TestSetComponent;
-using Artech.UI;
 using Artech.Udm.Framework.References;
-using Artech.Architecture.Common.Entities;
 using System.Windows.Forms;
 using Artech.Udm.Framework;
-using Artech.Udm.Framework.Enclosing;
 using Artech.Common.Helpers;
 using ParameterAccess = Artech.Elderen.Common.CustomTypes.RuleDefinition.ParameterAccess;
 
@@ -63,6 +59,16 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             return new XMLComponent().loadTestSetDataFromXML(xmlData);
         }
 
+        public string convertTestCaseDataToXML(DTTestCase data)
+        {
+            return new XMLComponent().convertTestCaseDataToXML(data);
+        }
+
+        public DTTestCase loadTestCaseDataFromXML(string xmlData)
+        {
+            return new XMLComponent().loadTestCaseDataFromXML(xmlData);
+        }
+
         #endregion Methods for XML
 
         #region Methods to Procedure
@@ -79,6 +85,11 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
         {
             Artech.Elderen.Common.Objects.Procedure procedure = Artech.Elderen.Common.Objects.Procedure.Get(UIServices.KB.CurrentModel, procdureName);
             return new DTProcedureData(procedure.Name, procedure.Id);
+        }
+
+        public EntityKey retrieveProcedureKey(string procedureName)
+        {
+            return Artech.Elderen.Common.Objects.Procedure.Get(UIServices.KB.CurrentModel, procedureName).Key;
         }
 
         public EntityKey retrieveProcedureKey(int procedureId) 
@@ -427,6 +438,11 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                 }
             }
             return collectionParameters;
+        }
+
+        public Collection<DTParameter> retrieveParameters(string procedureName)
+        {
+            return retrieveProcedureParameters(procedureName);
         }
 
         /// <summary>

@@ -9,9 +9,6 @@ using Artech.Architecture.Common.Objects;
 using Artech.Architecture.Common.Services;
 using Artech.Udm.Framework;
 using Artech.Udm.Framework.References;
-using Artech.Udm.Framework.Handling;
-using Artech.Elderen.Common.Entities;
-using Artech.Common.Library.XmlPersistence;
 
 namespace Fenvirix.Packages.GXUnit2.GXComponent
 {
@@ -39,7 +36,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
     /// <summary>
     /// Capa de acceso a la BD del repositorio de GX.
     /// </summary>
-    public interface IGXComponent
+    public partial interface IGXComponent
     {
         #region Public Methods
       

@@ -110,16 +110,16 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
 
         /// <summary>
         /// Writes today's log when the level stores everything, or when it stores only errors and
-        /// some test set is Error or NotExecuted. Nothing never writes.
+        /// some test set is Fail or NotExecuted. Nothing never writes.
         /// </summary>
         public void saveTestSetLog(DTLog log) {
             EnumLogLevel logLevel = this.getLogLevelStorage();
             Boolean error = false;
             Collection<DTTestSetLog> testSets = log.TestSets;
-            // Stops at the first Error or NotExecuted test set, because one is enough to count as
+            // Stops at the first Fail or NotExecuted test set, because one is enough to count as
             // an error.
             for (int i = 0; !error && i < testSets.Count; i++) {
-                if (testSets[i].Result.Result == DTTestSetEnumResult.Error || testSets[i].Result.Result == DTTestSetEnumResult.NotExecuted) {
+                if (testSets[i].Result.Result == DTTestSetEnumResult.Fail || testSets[i].Result.Result == DTTestSetEnumResult.NotExecuted) {
                     error = true;
                 }
             }

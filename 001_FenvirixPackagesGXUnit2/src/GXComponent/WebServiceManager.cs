@@ -3,19 +3,14 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Artech.Elderen.Common;
-using Fenvirix.Packages.GXUnit2.SDT;
 using Artech.Architecture.Common;
 using Artech.Architecture.Common.Objects;
 using Artech.Architecture.Common.Services;
 using Artech.Common;
 using Artech.Common.Collections;
-using Artech.Common.Diagnostics;
-using Artech.Common.Framework.Organization;
 using Artech.Common.Helpers;
-using Artech.Common.Helpers.Structure;
 using Artech.Elderen.Common.Objects;
 using Artech.Elderen.Common.Parts;
-using Artech.Elderen.Common.Parts.SDT;
 using Artech.Elderen.Common.Types;
 using Artech.Architecture.UI.Framework.Packages;
 using Artech.Udm.Framework;
@@ -405,9 +400,9 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                             string.Format("{0:F1}",(total + totalFails + totalEx > 0 ? ((total * 100) / (total + totalFails + totalEx)) : 0)) + "%",
                             string.Format("{0:F3} ms", totalTime.TotalMilliseconds),
                             begin.ToString(),
-                            Convert.ToString(total),
-                            Convert.ToString(totalFails),
-                            Convert.ToString(totalEx)
+                            System.Convert.ToString(total),
+                            System.Convert.ToString(totalFails),
+                            System.Convert.ToString(totalEx)
                         );
 
                     // Procedure is looked up again because p was reused for the update procedures

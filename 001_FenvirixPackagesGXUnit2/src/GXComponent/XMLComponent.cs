@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Artech.Architecture.UI.Framework.Services;
 using Artech.Architecture.Common.Objects;
 using Artech.Architecture.Common.Descriptors;
-using Artech.FrameworkDE.Structure;
 using Artech.Udm.Framework;
 using Artech.Elderen.Common;
 using Artech.Elderen.Common.Objects;
@@ -39,19 +38,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
 
 		    for (int i = 0; i < tam_aux_cases; i++)
 		    {
-			    DTTestCase aux_testCase = partData.getTestCases()[i];
-			    int tam_aux_param = aux_testCase.getParameters().Count;
-		
-			    aux_xml += "<TestCase><Name>" + aux_testCase.getName() + "</Name><Parameters>";
-			
-			    for (int j = 0; j < tam_aux_param; j++)
-			    {
-				    DTParameter aux_param = aux_testCase.getParameters()[j];
-
-                    aux_xml += "<Parameter><Type>" + aux_param.getType() + "</Type><Name>" + aux_param.getName()
-                        + "</Name><Mode>" + aux_param.getAccessor() + "</Mode><Value>" + aux_param.getValue() +"</Value></Parameter>";
-			    }
-                aux_xml += "</Parameters></TestCase>";
+			    aux_xml += convertTestCaseDataToXML(partData.getTestCases()[i]);
 		    }
             aux_xml += "</TestCases>";
 			
@@ -84,10 +71,44 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
 		    return aux_xml;
         }
 
+        // This function rapresents a Serialization from 'DTTestCase' Class to the <TestCase> element of a TestSet.
+        public string convertTestCaseDataToXML(DTTestCase aux_testCase)
+        {
+            int tam_aux_param = aux_testCase.getParameters().Count;
+
+            string aux_xml = "<TestCase><Name>" + aux_testCase.getName() + "</Name><Parameters>";
+
+            for (int j = 0; j < tam_aux_param; j++)
+            {
+                DTParameter aux_param = aux_testCase.getParameters()[j];
+
+                aux_xml += "<Parameter><Type>" + aux_param.getType() + "</Type><Name>" + aux_param.getName()
+                    + "</Name><Mode>" + aux_param.getAccessor() + "</Mode><Value>" + aux_param.getValue() + "</Value></Parameter>";
+            }
+            return aux_xml + "</Parameters></TestCase>";
+        }
+
+        // This function converts a <TestCase> element to 'DTTestCase' Class; an empty Value is read as null.
+        public DTTestCase loadTestCaseDataFromXML(string xmlData)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.LoadXml(xmlData);
+
+            Collection<DTParameter> aux_param_list = new Collection<DTParameter>();
+            foreach (XmlElement p in doc.DocumentElement.SelectNodes("Parameters/Parameter"))
+            {
+                string aux_paramValue = p["Value"].InnerText;
+                aux_param_list.Add(new DTParameter(p["Name"].InnerText, p["Type"].InnerText, p["Mode"].InnerText,
+                    aux_paramValue == "" ? null : aux_paramValue));
+            }
+            return new DTTestCase(doc.DocumentElement["Name"].InnerText, aux_param_list);
+        }
+
         // This function converts a TestSet data from a XML Format to 'DTTestSet' Class
         public DTTestSet loadTestSetDataFromXML(string xmlData)
         {
-            DTTestSet aux_test_set = null;
+            DTTestSet aux_test_set;
 		
             Collection<DTUpt> aux_collection_upt = new Collection<DTUpt>();
             Collection<DTTestCase> aux_collection_testCase = new Collection<DTTestCase>();
@@ -157,10 +178,9 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                     aux_xmlDoc.Read();
                     aux_xmlDoc.Read();
                     string aux_paramValue;
-                    // An empty Value element is read as an element with no text node, so the
-                    // reader lands on the end tag of Parameter instead and the value is kept as
-                    // null.
-                    if (aux_xmlDoc.LocalName =="Value")           //este IF pregunta si el XML tiene el tag con value. (si estaba vacio se saco el Value).
+                    // An empty Value element has no text node, so the reader is already on the end
+                    // tag of Value and the value is kept as null.
+                    if (aux_xmlDoc.LocalName !="Value")           //este IF pregunta si el XML tiene el tag con value. (si estaba vacio se saco el Value).
                     {
                         aux_paramValue= aux_xmlDoc.Value;	//obtiene el parámetro  del parámetro value.
                         aux_xmlDoc.Read();
@@ -194,9 +214,9 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                 aux_xmlDoc.Read();
                 aux_xmlDoc.Read(); aux_xmlDoc.Read();
                 string aux_uptDescription;
-                // A Description with no text leaves the reader off the Description node, and an
-                // empty string is used instead.
-                if (aux_xmlDoc.LocalName == "Description")
+                // A Description with no text has no text node, so the reader is already on the end
+                // tag of Description and an empty string is used instead.
+                if (aux_xmlDoc.LocalName != "Description")
                 {
                     aux_uptDescription = aux_xmlDoc.Value;
                     aux_xmlDoc.Read();
@@ -486,7 +506,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
         private void writeDTTestSetXML(DTTestSetLongLog dt, EnumLogLevel level, XmlDocument doc)
         {
 
-            if (level != EnumLogLevel.NoLog && dt != null)
+            if (level != EnumLogLevel.Nothing && dt != null)
             {
                 // With an error-only level a test set is written only when its result is Fail; all
                 // other results produce nothing.

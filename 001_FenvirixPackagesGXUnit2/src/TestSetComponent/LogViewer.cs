@@ -4,12 +4,10 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Artech.Architecture.UI.Framework.Managers;
 using Artech.Architecture.UI.Framework.Services;
 using Artech.Architecture.UI.Framework.Packages;
 using Artech.Architecture.UI.Framework;
 using Artech.Elderen.Common;
-using Artech.Elderen.Common.Entities;
 
 using Fenvirix.Packages.GXUnit2.DataTypes;
 using Fenvirix.Packages.GXUnit2.GXComponent;

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data;
 using System.Collections.ObjectModel;
-using Fenvirix.Packages.GXUnit2.BPDT;
-using Fenvirix.Packages.GXUnit2.BPXML;
 using Fenvirix.Packages.GXUnit2.DataTypes;
 using Artech.Elderen.Common;
 using Artech.Architecture.Common.Objects;
@@ -346,7 +344,7 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
         /// </summary>
         public ProcedureChangeEditor(String procedureName, TestSetPart testSetPart, Collection<Parametro> paramsOld, Collection<TestCase> testCasesOld)
         {
-            this.Icon = global::Fenvirix.Packages.GXUnit2.TestSetComponent.Resources.logo;
+            this.Icon = global::Fenvirix.Packages.GXUnit2.Properties.Resources.logo;
             this.procedureName = procedureName;
             this.paramsOld = paramsOld;
             this.testCasesOld = testCasesOld;

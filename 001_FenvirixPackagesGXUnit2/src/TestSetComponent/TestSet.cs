@@ -10,16 +10,7 @@ using Fenvirix.Packages.GXUnit2.GXComponent;
 
 using Artech.Architecture.Common.Services;
 using Artech.Architecture.UI.Framework.Services;
-using Artech.Common.Helpers.Structure;
-using Artech.Architecture.Language.Services;
-using Artech.Architecture.Language.Parser;
-using Artech.Architecture.Language.Parser.Grammar;
-using Artech.Architecture.Common.Helpers;
 using Artech.Elderen.Common.Parts;
-using Fenvirix.Packages.GXUnit2.Utils;
-using Artech.Elderen.Common.Parts.SDT;
-using Artech.Architecture.Language.Parser.Nodes;
-using Fenvirix.Utils;
 
 
 namespace Fenvirix.Packages.GXUnit2.TestSetComponent

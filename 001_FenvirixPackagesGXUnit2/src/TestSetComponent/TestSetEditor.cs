@@ -10,7 +10,6 @@ using Artech.Architecture.UI.Framework.Editors;
 using Artech.Udm.Framework;
 using Artech.Elderen.Common.Objects;
 using Artech.Elderen.Common.Parts;
-using Artech.Elderen.Common.Parts.SDT;
 using Artech.Elderen.Common;
 using Fenvirix.Packages.GXUnit2.GXComponent;
 using Artech.Core.UI.ToolWindows;

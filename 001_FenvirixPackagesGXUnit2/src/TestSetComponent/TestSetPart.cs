@@ -567,9 +567,9 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
 
             try
             {
-                DTTestSet data = gxUnitComponent.loadTestSetDataFromXML(value);
+                DTTestSet testSetData = gxUnitComponent.loadTestSetDataFromXML(value);
 
-                this.loadPartData(data);
+                this.loadPartData(testSetData);
             }
             catch (Exception ex)
             {
