@@ -1,34 +1,64 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using Artech.Architecture.Common.Objects;
 using Artech.Architecture.UI.Framework.Services;
+using Artech.Core.UI.Managers;
+using Elderen.Win.GUI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Elderen.Tests
 {
-    /// <summary>Starts the package as the IDE does and opens a fresh copy of the sample KB.</summary>
+    /// <summary>Starts the IDE as its start does and opens fresh copies of the sample KB.</summary>
     public static class Host
     {
-        private static Fenvirix.Packages.GXUnit2.Package package;
+        private static MainWindow window;
 
-        public static KBModel OpenSampleKB()
+        static Host()
         {
-            if (package == null)
+            // User settings and the layout go to a folder of the test run.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "elderen-tests", "config-" + Guid.NewGuid().ToString("N")));
+        }
+
+        public static MainWindow Start()
+        {
+            if (window == null)
             {
-                package = new Fenvirix.Packages.GXUnit2.Package();
-                package.Initialize(null);
+                window = Elderen.Win.Program.Start(new string[0]);
+                window.Show();
+                Pump();
             }
+            return window;
+        }
+
+        public static void Pump()
+        {
+            for (int i = 0; i < 5; i++)
+                Application.DoEvents();
+        }
+
+        public static string CopySampleKB()
+        {
             string folder = Path.Combine(Path.GetTempPath(), "elderen-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleKB", KnowledgeBase.FileName), Path.Combine(folder, KnowledgeBase.FileName));
-            return UIServices.KB.Open(folder).WorkingModel;
+            return folder;
+        }
+
+        public static KBModel OpenSampleKB()
+        {
+            Start();
+            UIServices.DocumentManager.CloseAll();
+            KnowledgeBaseManager.Open("gx://" + CopySampleKB());
+            return UIServices.KB.CurrentModel;
         }
 
         public static KBModel Reopen()
         {
-            return UIServices.KB.Open(UIServices.KB.CurrentKB.Location).WorkingModel;
+            KnowledgeBaseManager.Open("gx://" + UIServices.KB.CurrentKB.Location);
+            return UIServices.KB.CurrentModel;
         }
     }
 }

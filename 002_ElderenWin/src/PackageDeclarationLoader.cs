@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Diagnostics;
 
-using Artech.Common.Diagnostics;
 using Artech.Common.Exceptions;
 using Artech.Architecture.Common;
 using Artech.Architecture.Common.Services;

@@ -79,6 +79,8 @@ namespace Artech.Architecture.Common.Objects
             writer.WriteEndElement();
         }
 
+        public event EventHandler Saved;
+
         /// <summary>Writes the whole KB back to its file.</summary>
         public void Save()
         {
@@ -96,6 +98,8 @@ namespace Artech.Architecture.Common.Objects
                 writer.WriteEndElement();
                 writer.WriteEndElement();
             }
+            if (Saved != null)
+                Saved(this, EventArgs.Empty);
         }
     }
 
@@ -178,6 +182,26 @@ namespace Artech.Architecture.Common.Objects
         public EntityKey Key { get { return new EntityKey(Type, Id); } }
         public KBPartCollection<KBObject, KBObjectPart> Parts { get; private set; }
         public bool IsNew { get { return Id == 0 || Model.Objects.Get(Key) != this; } }
+        public List<DateTime> History { get { return history; } }
+        private readonly List<DateTime> history = new List<DateTime>();
+
+        /// <summary>A new object with this one's content under another name.</summary>
+        public KBObject CopyAs(string name)
+        {
+            foreach (KBObjectPart part in Parts)
+                part.Data = part.Serialize();
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(text))
+                WriteXml(writer);
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(text.ToString());
+            KBObject copy = Create(Model, Type);
+            copy.ReadXml(doc.DocumentElement);
+            copy.Id = 0;
+            copy.Name = name;
+            copy.history.Clear();
+            return copy;
+        }
 
         /// <summary>The references this object holds: its parts' and the external ones.</summary>
         public IEnumerable<EntityReference> GetReferences()
@@ -214,6 +238,7 @@ namespace Artech.Architecture.Common.Objects
             if (args.Cancel)
                 return false;
             Model.Objects.Attach(this);
+            history.Add(DateTime.Now);
             foreach (KBObjectPart part in Parts)
                 part.Data = part.Serialize();
             Model.KB.Save();
@@ -250,6 +275,8 @@ namespace Artech.Architecture.Common.Objects
                 foreach (XmlElement r in references.ChildNodes.OfType<XmlElement>())
                     externalReferences.Add(new EntityReferenceTo(new EntityKey(new Guid(r.GetAttribute("type")), int.Parse(r.GetAttribute("id"))), 1,
                         (ReferenceType)Enum.Parse(typeof(ReferenceType), r.GetAttribute("kind"))));
+            foreach (XmlElement h in e.GetElementsByTagName("Saved").OfType<XmlElement>())
+                history.Add(DateTime.Parse(h.GetAttribute("date"), System.Globalization.CultureInfo.InvariantCulture));
             ReadContent(e);
             foreach (KBObjectPart part in Parts)
                 if (part.Data != null)
@@ -274,12 +301,20 @@ namespace Artech.Architecture.Common.Objects
                 }
             // Part references are written too, so a KB read without the package still knows them.
             writer.WriteStartElement("References");
-            foreach (EntityReference r in GetReferences().Where(r => r.To != null))
+            foreach (EntityReference r in GetReferences().Where(r => r.To != null).GroupBy(r => r.To + r.ReferenceType.ToString()).Select(g => g.First()))
             {
                 writer.WriteStartElement("Reference");
                 writer.WriteAttributeString("type", r.To.Type.ToString());
                 writer.WriteAttributeString("id", r.To.Id.ToString());
                 writer.WriteAttributeString("kind", r.ReferenceType.ToString());
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+            writer.WriteStartElement("History");
+            foreach (DateTime saved in history)
+            {
+                writer.WriteStartElement("Saved");
+                writer.WriteAttributeString("date", saved.ToString("s", System.Globalization.CultureInfo.InvariantCulture));
                 writer.WriteEndElement();
             }
             writer.WriteEndElement();

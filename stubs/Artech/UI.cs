@@ -99,10 +99,26 @@ namespace Artech.Architecture.UI.Framework.Services
         private static readonly KBService kb = new KBService();
         private static readonly ToolsOptionsService toolsOptions = new ToolsOptionsService();
         private static readonly DocumentManagerService documentManager = new DocumentManagerService();
+        private static readonly ToolWindowsService toolWindows = new ToolWindowsService();
+        private static readonly NavigatorView navigatorView = new NavigatorView();
+        private static readonly NavigatorService navigator = new NavigatorService();
+        private static readonly ModelTreeService modelTree = new ModelTreeService();
+        private static readonly EnvironmentService environment = new EnvironmentService();
+        private static readonly TrackSelectionService trackSelection = new TrackSelectionService();
+        private static readonly CallBrowserService callBrowser = new CallBrowserService();
+        private static readonly ObjectsService objects = new ObjectsService();
 
         public static KBService KB { get { return kb; } }
         public static ToolsOptionsService ToolsOptions { get { return toolsOptions; } }
         public static DocumentManagerService DocumentManager { get { return documentManager; } }
+        public static ToolWindowsService ToolWindows { get { return toolWindows; } }
+        public static NavigatorView NavigatorView { get { return navigatorView; } }
+        public static NavigatorService Navigator { get { return navigator; } }
+        public static ModelTreeService ModelTree { get { return modelTree; } }
+        public static EnvironmentService Environment { get { return environment; } }
+        public static TrackSelectionService TrackSelection { get { return trackSelection; } }
+        public static CallBrowserService CallBrowser { get { return callBrowser; } }
+        public static ObjectsService Objects { get { return objects; } }
     }
 
     /// <summary>The KB open in the IDE.</summary>
@@ -111,13 +127,23 @@ namespace Artech.Architecture.UI.Framework.Services
         public KnowledgeBase CurrentKB { get; private set; }
         public KBModel CurrentModel { get { return CurrentKB == null ? null : CurrentKB.WorkingModel; } }
 
+        public event EventHandler Changed;
+
         public KnowledgeBase Open(string location)
         {
             CurrentKB = KnowledgeBase.Open(location);
+            CurrentKB.Saved += (s, e) => OnChanged();
+            OnChanged();
             return CurrentKB;
         }
 
-        public void Close() { CurrentKB = null; }
+        public void Close()
+        {
+            CurrentKB = null;
+            OnChanged();
+        }
+
+        private void OnChanged() { if (Changed != null) Changed(this, EventArgs.Empty); }
     }
 
     public class ConfigurationCategory
@@ -135,25 +161,12 @@ namespace Artech.Architecture.UI.Framework.Services
         public void RegisterCategory(ConfigurationCategory category) { categories.Add(category); }
     }
 
-    public class DocumentManagerService
-    {
-        public event EventHandler<DocumentCancelEventArgs> BeforeOpenDocument;
-
-        /// <summary>Asks the participants whether a document may open; false when one cancels.</summary>
-        public bool OnBeforeOpenDocument(IGxDocument document)
-        {
-            DocumentCancelEventArgs args = new DocumentCancelEventArgs(document);
-            if (BeforeOpenDocument != null)
-                BeforeOpenDocument(this, args);
-            return !args.Cancel;
-        }
-    }
 }
 
 namespace Artech.Architecture.UI.Framework.Packages
 {
     /// <summary>Base of a UI package: keeps what Initialize registers for the core to use.</summary>
-    public abstract class AbstractPackageUI : Artech.Architecture.Common.Packages.IGxPackage
+    public abstract class AbstractPackageUI : IGxPackageUI
     {
         private readonly List<KBObjectCategoryDescriptor> categories = new List<KBObjectCategoryDescriptor>();
         private readonly List<Type> objectTypes = new List<Type>();
@@ -192,6 +205,8 @@ namespace Artech.Architecture.UI.Framework.Packages
         protected void AddCommandTarget(ICommandTarget target) { commandTargets.Add(target); }
 
         public virtual IToolWindow CreateToolWindow(Guid toolWindowId) { return null; }
+
+        public ICommandTarget GetCommandTarget() { return commandTargets.FirstOrDefault(); }
 
         public virtual void ReadPart(KBObjectPart part, KBModel model, IReferenceResolver resolver, XPathNavigator partNavigator) { }
     }
@@ -253,14 +268,20 @@ namespace Artech.Core.UI.ToolWindows
 
         public Guid Id { get { return ToolId; } }
         public string ToolName { get; set; }
-        public event EventHandler ShowRequested;
 
+        /// <summary>Shows the Output window's pane in the main window.</summary>
         public void MakeVisible()
         {
             Visible = true;
-            if (ShowRequested != null)
-                ShowRequested(this, EventArgs.Empty);
+            if (Artech.FrameworkDE.MdiMainWindow.Environment != null)
+                Artech.FrameworkDE.MdiMainWindow.Environment.ShowToolWindow(Id, false);
         }
+    }
+
+    /// <summary>The service that gives the Output tool window to the core's declaration.</summary>
+    public class OutputWindowService : Artech.Architecture.Common.Services.IGxService
+    {
+        public OutputToolWindow GetOutputWindow() { return ToolWindows.Output; }
     }
 }
 

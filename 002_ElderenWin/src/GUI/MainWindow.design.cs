@@ -10,13 +10,6 @@ using Infragistics.Win.UltraWinTabs;
 using Infragistics.Win.UltraWinDock; 
 using Infragistics.Win.UltraWinTabbedMdi; 
 using Infragistics.Win.UltraWinToolbars;
-using Infragistics.Win.UltraWinStatusBar; 
-using Infragistics.Win.AppStyling;
-using Infragistics.Win.Misc;
-using Infragistics.Win.UltraWinProgressBar;
-using Infragistics.Shared;
-using Infragistics.Win.UltraWinMaskedEdit;
-using Infragistics.Win.UltraWinTree; 
 using IGMenuItem = Infragistics.Win.IGControls.IGMenuItem;
 using IGPopupMenu = Infragistics.Win.IGControls.IGPopupMenu;
 
@@ -37,7 +30,6 @@ using Artech.Architecture.UI.Framework.Helper;
 using Artech.Architecture.Common.Objects;
 using Artech.Architecture.Common.Packages;
 using Artech.Core.UI.Documents;
-using Artech.Module.Tasks.Packages;
 using Txt = Artech.Core.UI.Resources.General;
 
 namespace Elderen.Win.GUI
@@ -312,8 +304,8 @@ namespace Elderen.Win.GUI
 		/// </summary>
 		private void InitializeComponent()
 		{
-			Appearance appearance3 = new Appearance();
-			Appearance appearance4 = new Appearance();
+			Infragistics.Win.Appearance appearance3 = new Infragistics.Win.Appearance();
+			Infragistics.Win.Appearance appearance4 = new Infragistics.Win.Appearance();
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(MainWindow));
 
 			((System.ComponentModel.ISupportInitialize)(this.tabbedMdiManager)).BeginInit();
