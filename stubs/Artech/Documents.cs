@@ -48,6 +48,14 @@ namespace Artech.Core.UI.Documents
             return true;
         }
 
+        /// <summary>A closed document leaves its object as saved: the parts are read again.</summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            if (!Object.IsNew)
+                Object.Reload();
+        }
+
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);

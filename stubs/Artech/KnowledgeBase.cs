@@ -159,10 +159,35 @@ namespace Artech.Architecture.Common.Objects
             Name = "";
             Description = "";
             Parts = new KBPartCollection<KBObject, KBObjectPart>();
+            CreateParts();
+        }
+
+        private void CreateParts()
+        {
             object[] composition = GetType().GetCustomAttributes(typeof(Descriptors.KBObjectCompositionAttribute), true);
             foreach (Descriptors.KBObjectCompositionAttribute c in composition)
                 foreach (Type partType in c.Parts)
                     Parts.Add((KBObjectPart)Activator.CreateInstance(partType, this));
+        }
+
+        /// <summary>Gives up the parts' unsaved state: new parts are read from the saved data.</summary>
+        public void Reload()
+        {
+            List<KBObjectPart> composed = Parts.Where(IsComposed).ToList();
+            Parts.RemoveAll(p => composed.Contains(p));
+            CreateParts();
+            foreach (KBObjectPart part in Parts.Where(IsComposed))
+            {
+                part.Data = composed.First(x => x.Type == part.Type).Data;
+                if (part.Data != null)
+                    part.Deserialize(part.Data);
+            }
+        }
+
+        private bool IsComposed(KBObjectPart part)
+        {
+            return GetType().GetCustomAttributes(typeof(Descriptors.KBObjectCompositionAttribute), true)
+                .Cast<Descriptors.KBObjectCompositionAttribute>().Any(c => c.Parts.Contains(part.GetType()));
         }
 
         /// <summary>Creates a new object of a registered type; an unknown type gives a plain object.</summary>

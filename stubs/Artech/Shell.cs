@@ -84,6 +84,7 @@ namespace Artech.FrameworkDE
 
         protected override void OnLoad(EventArgs e)
         {
+            Bounds = Screen.PrimaryScreen.WorkingArea;
             ReadLayout();
             base.OnLoad(e);
         }
@@ -98,6 +99,8 @@ namespace Artech.FrameworkDE
         public void AddWindowAndShow(MdiChildWindow window)
         {
             window.MdiParent = this;
+            if (tabbedMdiManager.Enabled)
+                window.WindowState = FormWindowState.Maximized;
             window.Show();
         }
 

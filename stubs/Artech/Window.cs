@@ -37,7 +37,11 @@ namespace Artech.Architecture.UI.Framework.Commands
         public static class Core
         {
             private static CommandKey Key(string name) { return new CommandKey(UIPackageGuid.Core, name); }
+            public static readonly CommandKey New = Key("New");
+            public static readonly CommandKey Save = Key("Save");
+            public static readonly CommandKey Close = Key("Close");
             public static readonly CommandKey Exit = Key("Exit");
+            public static readonly CommandKey KBProperties = Key("KBProperties");
             public static readonly CommandKey Options = Key("Options");
             public static readonly CommandKey Output = Key("Output");
             public static readonly CommandKey FolderView = Key("FolderView");
@@ -280,6 +284,10 @@ namespace Artech.Core.UI
 
         private CoreBase()
         {
+            commands.AddCommand(CommandKeys.Core.New, New, WhenKBOpen);
+            commands.AddCommand(CommandKeys.Core.Save, p => ActiveDocument().Save() || true, WhenDocument);
+            commands.AddCommand(CommandKeys.Core.Close, p => { ActiveDocument().Close(); return true; }, WhenDocument);
+            commands.AddCommand(CommandKeys.Core.KBProperties, p => { new PropertiesDialog(UIServices.KB.CurrentModel).ShowDialog(); return true; }, WhenKBOpen);
             commands.AddCommand(CommandKeys.Core.Exit, p => { MdiMainWindow.Environment.Close(); return true; });
             commands.AddCommand(CommandKeys.Core.Options, p => { new OptionsDialog().ShowDialog(); return true; });
             commands.AddCommand(CommandKeys.Core.Output, p => { Artech.Core.UI.ToolWindows.ToolWindows.Output.MakeVisible(); return true; });
@@ -288,6 +296,45 @@ namespace Artech.Core.UI
 
         public Guid Id { get { return UIPackageGuid.Core; } }
         public IGxServiceProvider Services { get; set; }
+
+        private static Artech.Core.UI.Documents.DocumentWindow ActiveDocument()
+        {
+            return (Artech.Core.UI.Documents.DocumentWindow)UIServices.Environment.ActiveDocument;
+        }
+
+        private static bool WhenDocument(ICommandAdapter adapter, ref CommandStatus status)
+        {
+            status.State = ActiveDocument() != null ? CommandState.Enabled : CommandState.Disabled;
+            return true;
+        }
+
+        private static bool WhenKBOpen(ICommandAdapter adapter, ref CommandStatus status)
+        {
+            status.State = UIServices.KB.CurrentKB != null ? CommandState.Enabled : CommandState.Disabled;
+            return true;
+        }
+
+        /// <summary>
+        /// Creates an object of a registered type and opens it. The type and the name are asked
+        /// in the New Object dialog unless given as the command's parameters.
+        /// </summary>
+        private static bool New(params object[] parameters)
+        {
+            Type type = parameters.Length > 1 ? (Type)parameters[0] : null;
+            string name = parameters.Length > 1 ? (string)parameters[1] : null;
+            if (type == null)
+                using (NewObjectDialog dialog = new NewObjectDialog())
+                {
+                    if (dialog.ShowDialog() != DialogResult.OK || dialog.SelectedType == null || dialog.ObjectName == "")
+                        return true;
+                    type = dialog.SelectedType;
+                    name = dialog.ObjectName;
+                }
+            KBObject obj = KBObject.Create(UIServices.KB.CurrentModel, type.GUID);
+            obj.Name = name;
+            UIServices.DocumentManager.OpenDocument(obj);
+            return true;
+        }
 
         public bool Exec(CommandKey cmdKey, params object[] parameters) { return commands.Exec(cmdKey, parameters); }
         public bool QueryState(CommandKey cmdKey, ICommandAdapter adap, ref CommandStatus status) { return commands.QueryState(cmdKey, adap, ref status); }

@@ -121,7 +121,12 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             {
                 mdiParent = value;
                 mdiParent.Controls.Add(strip);
-                mdiParent.MdiChildActivate += (s, e) => Refresh();
+                mdiParent.MdiChildActivate += (s, e) =>
+                {
+                    if (enabled && mdiParent.ActiveMdiChild != null)
+                        mdiParent.ActiveMdiChild.WindowState = FormWindowState.Maximized;
+                    Refresh();
+                };
                 mdiParent.ControlAdded += (s, e) => Refresh();
             }
         }

@@ -68,11 +68,11 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
 
          /// <summary>
          /// Only one editor may be attached at a time; saveData reads the editor's state, so a
-         /// second one would be ambiguous.
+         /// second one would be ambiguous. The attached editor may attach again.
          /// </summary>
          public void AttachEditor(BaseEditor editor)
         {
-            if (Editor != null)
+            if (Editor != null && Editor != editor)
             {
                 throw new Exception("TestSetPart cannot attach more than one editor at a time");
             }

@@ -68,6 +68,7 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
             this.Name = "ToolWindowTesteableProcs";
             this.Size = new System.Drawing.Size(250, 300);
             this.VisibleChanged += new EventHandler(buttonRefresh_Click);
+            UIServices.KB.Changed += new EventHandler(buttonRefresh_Click);
         }
 
         public Guid Id
