@@ -159,7 +159,7 @@ namespace Elderen.Tests
                     new ToolWindow { title = "Target", target = typeof(TargetWindow).FullName, location = ToolWindowLocation.Bottom },
                     new ToolWindow { title = "Unknown", service = "NoSuchService" },
                     new ToolWindow { title = "Service", service = "Windows", mdi = true },
-                    new ToolWindow { title = "ById", id = ToolWindowTesteableProcs.guid.ToString(), location = ToolWindowLocation.Left },
+                    new ToolWindow { title = "Test Sets", id = ToolWindowTesteableProcs.guid.ToString(), location = ToolWindowLocation.Left },
                 }
             };
             Dictionary<string, IGxService> services = new Dictionary<string, IGxService> { { "Windows", new WindowService() } };
@@ -172,7 +172,7 @@ namespace Elderen.Tests
             Assert.Equal("Target", found.ToolName);
             Assert.Contains(window.MdiChildren.OfType<Artech.Core.UI.Controls.MdiChildForm>(), c => c.Pane.Control is ServiceWindow);
             Assert.True(window.TryGetToolWindow(ToolWindowTesteableProcs.guid, out found));
-            Assert.Equal("ById", found.ToolName);
+            Assert.Same(package.CreateToolWindow(ToolWindowTesteableProcs.guid), found);
             string error = CommonServices.Output.Lines.Single();
             Assert.StartsWith("error: " + Elderen.Win.Resources.Messages.FormatCannotCreateToolwindowEx("Unknown", "").TrimEnd(), error);
             Assert.Contains(Elderen.Win.Resources.Messages.FormatUnknownToolwindowService("NoSuchService"), error);
