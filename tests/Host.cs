@@ -27,6 +27,8 @@ namespace Elderen.Tests
             if (window == null)
             {
                 window = Elderen.Win.Program.Start(new string[0]);
+                // Changed documents that a test closes are not saved.
+                UIServices.DocumentManager.SavePrompt = d => DialogResult.No;
                 window.Show();
                 Pump();
             }

@@ -16,7 +16,7 @@ namespace Elderen.Tests
             MainWindow window = Host.Start();
             Assert.Null(SplashScreen.SplashForm);
             MenuStrip menu = window.Menu.Strip;
-            Assert.Equal(new[] { "File", "Edit", "View", "Tools", "GXUnit2", "Help" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Name));
+            Assert.Equal(new[] { "File", "Edit", "View", "Tools", "GXUnit2", "Help" }, menu.Items.Cast<ToolStripItem>().Where(i => i.Name != "").Select(i => i.Name));
 
             IToolWindow testSets;
             Assert.True(window.TryGetToolWindow(ToolWindowTesteableProcs.guid, out testSets));

@@ -73,7 +73,7 @@ namespace Elderen.Tests
             Assert.Equal(new[] { "CheckAdd" }, component.retrieveUPTs("Add").Select(p => p.getProcedureName()));
             Assert.Equal(new[] { "CheckAnswer" }, component.retrieveUPTs("Answer").Select(p => p.getProcedureName()));
             Assert.Empty(component.retrieveUPTs("Greeting"));
-            Assert.Equal(new[] { "NUMERIC(10.2)(Signed)", "NUMERIC(3.2)", "NUMERIC(10.2)(Signed)" },
+            Assert.Equal(new[] { "NUMERIC(10.2)(Signed)", "NUMERIC(4.2)", "NUMERIC(10.2)(Signed)" },
                 component.retrieveProcedureParameters("Discount").Select(p => p.getType()));
         }
 

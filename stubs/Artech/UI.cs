@@ -217,6 +217,59 @@ namespace Artech.Architecture.UI.Framework.Editors
     /// <summary>Base of a part editor hosted in a document window.</summary>
     public class BaseEditor : UserControl
     {
+        private static readonly FieldInfo dirtyField = typeof(DataGridView).GetField("isCurrentCellDirty", BindingFlags.NonPublic | BindingFlags.Instance);
+        private readonly HashSet<Control> hooked = new HashSet<Control>();
+
+        public BaseEditor()
+        {
+            HandleCreated += (s, e) => HookGrids(this);
+        }
+
+        /// <summary>
+        /// Mono's DataGridView never raises CurrentCellDirtyStateChanged; the editor's grids get
+        /// it as on .NET, when an editing control's value changes or a check box cell is clicked.
+        /// </summary>
+        private void HookGrids(Control parent)
+        {
+            if (dirtyField == null)
+                return;
+            foreach (Control c in parent.Controls)
+            {
+                DataGridView grid = c as DataGridView;
+                if (grid != null && hooked.Add(grid))
+                {
+                    grid.EditingControlShowing += (s, e) =>
+                    {
+                        if (!hooked.Add(e.Control))
+                            return;
+                        ComboBox combo = e.Control as ComboBox;
+                        if (combo != null)
+                            combo.SelectedIndexChanged += (x, y) => RaiseDirty(grid);
+                        else
+                            e.Control.TextChanged += (x, y) => RaiseDirty(grid);
+                    };
+                    grid.CellContentClick += (s, e) =>
+                    {
+                        if (e.RowIndex >= 0 && grid[e.ColumnIndex, e.RowIndex] is DataGridViewCheckBoxCell)
+                            RaiseDirty(grid);
+                    };
+                }
+                HookGrids(c);
+            }
+        }
+
+        private static void RaiseDirty(DataGridView grid)
+        {
+            if (grid.CurrentCell == null || (!grid.IsCurrentCellInEditMode && !(grid.CurrentCell is DataGridViewCheckBoxCell)))
+                return;
+            // A choice is the cell's value at once, as .NET's commit of the edit gives it.
+            if (grid.EditingControl is ComboBox)
+                grid.CurrentCell.Value = ((ComboBox)grid.EditingControl).SelectedItem;
+            dirtyField.SetValue(grid, true);
+            typeof(DataGridView).GetMethod("OnCurrentCellDirtyStateChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { EventArgs.Empty });
+            dirtyField.SetValue(grid, false);
+        }
+
         public KBObjectPart Part { get; set; }
         public bool IsDirty { get; private set; }
         public event EventHandler Changed;

@@ -524,6 +524,12 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                                 case eDBType.ATTRIBUTE:
                                     dtParameter = new DTParameterData(parameter.Object.Name, eDBType.ATTRIBUTE);
                                     break;
+                                case eDBType.DATE:
+                                    dtParameter = new DTParameterData(parameter.Object.Name, eDBType.DATE);
+                                    break;
+                                case eDBType.BOOLEAN:
+                                    dtParameter = new DTParameterData(parameter.Object.Name, eDBType.BOOLEAN);
+                                    break;
                                 case eDBType.VARCHAR:
                                     dtParameter = new DTParameterData(parameter.Object.Name, eDBType.VARCHAR, parameter.Object.Length.ToString());
                                     break;
