@@ -20,7 +20,9 @@ namespace Elderen.Tests
                 {
                     seen.Add(form);
                     texts.Add(MessageText(form) ?? form.Text);
-                    handler(form);
+                    // Answered after the tick, so that a window the answer opens is answered too.
+                    Form answered = form;
+                    form.BeginInvoke(new Action(() => handler(answered)));
                 }
             };
             timer.Start();

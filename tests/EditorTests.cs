@@ -215,5 +215,150 @@ namespace Elderen.Tests
             Assert.True(editor.Document.IsDirty);
             editor.Document.Close();
         }
+
+        [Fact]
+        public void SaveIsRefusedUntilTheTestSetIsValid()
+        {
+            Host.OpenSampleKB();
+            EditorDriver editor = EditorDriver.New("Refused");
+            editor.Procedures.Text = "Nope";
+            Assert.False(editor.Save());
+            Assert.Equal("error: The procedure to test does not exist", Error);
+
+            editor.Choose("Answer");
+            editor.Click("buttonAddRowGridUPT");
+            editor.UPTs.CurrentCell = editor.UPTs[0, 0];
+            editor.UPTs.BeginEdit(true);
+            Assert.False(editor.Save());
+            Assert.Equal("error: Can't save UPTs, you are editing the row ", Error);
+            editor.UPTs.CancelEdit();
+            editor.Document.Close();
+
+            editor = EditorDriver.New("Invalid");
+            editor.Procedures.Text = "PictureSize";
+            Assert.False(editor.Save());
+            Assert.Equal("error: The procedure to test is not valid", Error);
+            Assert.DoesNotContain(editor.Document.Object, UIServices.KB.CurrentModel.Objects.GetAll());
+            editor.Document.Close();
+        }
+
+        private static KBObject SaveAddTests()
+        {
+            EditorDriver editor = EditorDriver.New("AddTests");
+            editor.Choose("Add");
+            editor.Click("buttonAddRowGridValues");
+            editor.Click("buttonAddRowGridValues");
+            Assert.True(editor.Edit(editor.Cases, 0, "A", "2"));
+            Assert.True(editor.Edit(editor.Cases, 0, "B", "3"));
+            Assert.True(editor.Edit(editor.Cases, 0, "Sum", "5"));
+            Assert.True(editor.Edit(editor.Cases, 1, "A", "7"));
+            editor.Click("buttonAddRowGridUPT");
+            Assert.True(editor.Edit(editor.UPTs, 0, "ColumnUPTName", "CheckAdd"));
+            Assert.True(editor.Edit(editor.UPTs, 0, "ColumnUPTDsc", "sum not below A"));
+            editor.Parameters.Rows[2].Cells[3].Value = false;
+            editor.Click(editor.RunUPTs);
+            Assert.True(editor.Save());
+            Assert.False(editor.Procedures.Enabled);
+            KBObject testSet = editor.Document.Object;
+            editor.Document.Close();
+            return testSet;
+        }
+
+        [Fact]
+        public void AGoodSaveStoresTheTestSetAndItsReferences()
+        {
+            KBModel model = Host.OpenSampleKB();
+            KBObject testSet = SaveAddTests();
+            TestSetPart part = Host.Reopen().Objects.GetAll().Single(o => o.Name == "AddTests").Parts.Get<TestSetPart>();
+            Assert.Equal(new[] { "Caso1", "Caso2" }, part.getTestCases().Select(c => c.name));
+            Assert.Equal(new[] { "2", "3", "5" }, part.getTestCases()[0].parameters.Select(p => p.getValue()));
+            Assert.Equal(new[] { "7", null, null }, part.getTestCases()[1].parameters.Select(p => p.getValue()));
+            Assert.Equal("sum not below A", part.getUPTs().Single().getUPTDescription());
+            Assert.Equal(new[] { true, true, false }, part.getCheckedParametersToTest().Select(c => c.getIsChecked()));
+            Assert.True(part.getRunUPTs());
+            Assert.Equal(2, part.getLastNumberCase());
+            string[] referenced = UIServices.KB.CurrentModel.Objects.GetAll().Single(o => o.Name == "AddTests").GetReferences()
+                .Select(r => UIServices.KB.CurrentModel.Objects.Get(r.To).Name).Distinct().OrderBy(n => n).ToArray();
+            Assert.Equal(new[] { "Add", "CheckAdd" }, referenced);
+        }
+
+        [Fact]
+        public void ReopeningShowsWhatWasSavedAndWarnsOfUPTsNoLongerOffered()
+        {
+            KBModel model = Host.OpenSampleKB();
+            SaveAddTests();
+            Procedure.Get(model, "CheckAdd").Rules.Source = "Parm(in: &A, out: AddIsValid);";
+            EditorDriver editor = null;
+            List<string> warnings = Dialogs.Acknowledge(() => editor = EditorDriver.Open("AddTests"));
+            Assert.Equal("Some parameters were modified and the following user test procedures will not test Add anymore: \nCheckAdd\n", warnings.Single());
+            Assert.Equal("Add", editor.Procedures.Text);
+            Assert.Equal(new[] { "Caso1", "Caso2" }, editor.Column(editor.Cases, 0));
+            Assert.Equal("5", editor.Cases["Sum", 0].Value);
+            Assert.Equal(new[] { "CheckAdd" }, editor.Column(editor.UPTs, 0));
+            Assert.False((bool)editor.Parameters.Rows[2].Cells[3].Value);
+            editor.Document.Close();
+        }
+
+        private static void Drag(Form dialog, int oldRow)
+        {
+            DataGridView oldCases = (DataGridView)dialog.Controls.Find("oldDataGridValues", true).Single();
+            DataGridView newCases = (DataGridView)dialog.Controls.Find("newDataGridValues", true).Single();
+            DataObject data = new DataObject(oldCases.Rows[oldRow].Cells);
+            dialog.GetType().GetMethod("newDataGridValues_DragDrop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(dialog, new object[] { newCases, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+        }
+
+        [Fact]
+        public void ChangedParametersAreReviewedBeforeTheTestSetOpens()
+        {
+            KBModel model = Host.OpenSampleKB();
+            SaveAddTests();
+            Procedure.Get(model, "Add").Variables.GetVariable("Sum").Length = 6;
+
+            List<string> seen = Dialogs.Answer(() => Assert.Null(EditorDriver.Open("AddTests")), f => Dialogs.Click(f, "buttonCancel"));
+            Assert.Equal("Procedure which changed parameters :: Add", seen.Single());
+
+            EditorDriver editor = null;
+            seen = Dialogs.Answer(() => editor = EditorDriver.Open("AddTests"), f =>
+            {
+                if (f is ProcedureChangeEditor)
+                {
+                    Drag(f, 0);
+                    Drag(f, 0);
+                    Dialogs.Click(f, "buttonConfirm");
+                    DataGridView newCases = (DataGridView)f.Controls.Find("newDataGridValues", true).Single();
+                    newCases[0, 1].Value = "Caso9";
+                    newCases["Sum", 1].Value = "123456";
+                    Dialogs.Click(f, "buttonConfirm");
+                }
+                else
+                    Dialogs.Click(f, "OK");
+            });
+            Assert.Equal("You can't repeat the Test Case name: Caso1", seen[1]);
+            Assert.Equal(2, seen.Count);
+            Assert.Equal(new[] { "Caso1", "Caso9" }, editor.Column(editor.Cases, 0));
+            Assert.Equal("123456", editor.Cases["Sum", 1].Value);
+            Assert.True(editor.Document.IsDirty);
+            editor.Document.Close();
+        }
+
+        [Fact]
+        public void AnInoutParameterIsStoredAsAnInAndOutPair()
+        {
+            KBModel model = Host.OpenSampleKB();
+            EditorDriver editor = EditorDriver.New("Counter");
+            editor.Choose("Increment");
+            editor.Click("buttonAddRowGridValues");
+            Assert.True(editor.Edit(editor.Cases, 0, "Count IN", "4"));
+            Assert.True(editor.Edit(editor.Cases, 0, "Count OUT", "5"));
+            Assert.True(editor.Save());
+            TestSetPart part = editor.Document.Object.Parts.Get<TestSetPart>();
+            Assert.Equal(new[] { "INOUT:4", "INOUT:5" }, part.getTestCases()[0].parameters.Select(p => p.getMode() + ":" + p.getValue()));
+            Assert.Equal("Count", part.getProcedureParameters().Single().getName());
+            Assert.False(part.inconsistentProcedureParameters());
+            Procedure.Get(model, "Increment").Rules.Source = "Parm(in: &Count);";
+            Assert.True(part.inconsistentProcedureParameters());
+            editor.Document.Close();
+        }
     }
 }
