@@ -45,7 +45,13 @@ namespace Elderen.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "elderen-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleKB", KnowledgeBase.FileName), Path.Combine(folder, KnowledgeBase.FileName));
+            // The KB's web application listens on a free port of this machine.
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string kb = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleKB", KnowledgeBase.FileName));
+            File.WriteAllText(Path.Combine(folder, KnowledgeBase.FileName), kb.Replace("http://localhost:8087/", "http://localhost:" + port + "/"));
             return folder;
         }
 

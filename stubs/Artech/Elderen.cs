@@ -116,6 +116,17 @@ namespace Artech.Elderen.Common.Objects
             yield return new Signature(parameters);
         }
 
+        /// <summary>A CALL reference to each procedure that the source calls.</summary>
+        protected override IEnumerable<Artech.Udm.Framework.References.EntityReference> ContentReferences()
+        {
+            foreach (Match call in Regex.Matches(ProcedurePart.Source ?? "", @"\b(\w+)\.Call\("))
+            {
+                Procedure callee = Get(Model, call.Groups[1].Value);
+                if (callee != null)
+                    yield return new Artech.Udm.Framework.References.EntityReference(Model, Key, callee.Key, 1, Artech.Udm.Framework.References.ReferenceType.CALL);
+            }
+        }
+
         protected override void ReadContent(XmlElement e)
         {
             Rules.Source = e["Rules"] == null ? "" : e["Rules"].InnerText;
@@ -215,36 +226,6 @@ namespace Artech.Elderen.Common.Types
             variable.Length = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0;
             variable.Decimals = m.Groups[3].Success ? int.Parse(m.Groups[3].Value) : 0;
             return true;
-        }
-    }
-}
-
-namespace Artech.Elderen.Common.Services
-{
-    public static class ElderenUIServices
-    {
-        private static BuildService build = new BuildService();
-        public static BuildService Build { get { return build; } }
-    }
-
-    /// <summary>Builds procedures; a built procedure is marked deployed in the KB.</summary>
-    public class BuildService
-    {
-        public bool IsBuilding { get; private set; }
-
-        public void Build(EntityKey key)
-        {
-            IsBuilding = true;
-            try
-            {
-                KBObject obj = Artech.Architecture.UI.Framework.Services.UIServices.KB.CurrentModel.Objects.Get(key);
-                obj.SetPropertyValue("Deployed", "true");
-                obj.Model.KB.Save();
-            }
-            finally
-            {
-                IsBuilding = false;
-            }
         }
     }
 }

@@ -151,6 +151,7 @@ namespace Artech.Architecture.Common.Objects
             { Artech.Elderen.Common.Objects.Procedure.ProcedureType, typeof(Artech.Elderen.Common.Objects.Procedure) }
         };
         private readonly List<EntityReferenceTo> externalReferences = new List<EntityReferenceTo>();
+        private readonly List<EntityReferenceTo> storedReferences = new List<EntityReferenceTo>();
 
         public KBObject(KBModel model, Guid type) : base(null)
         {
@@ -228,16 +229,30 @@ namespace Artech.Architecture.Common.Objects
             return copy;
         }
 
-        /// <summary>The references this object holds: its parts' and the external ones.</summary>
+        /// <summary>
+        /// The references this object holds: those stored when it was last saved, and those of its
+        /// parts, its content and the external ones as they are now.
+        /// </summary>
         public IEnumerable<EntityReference> GetReferences()
+        {
+            return CurrentReferences().Concat(storedReferences.Select(r => new EntityReference(Model, Key, r.To, 1, r.ReferenceType)))
+                .GroupBy(r => r.To + r.ReferenceType.ToString()).Select(g => g.First()).ToList();
+        }
+
+        private IEnumerable<EntityReference> CurrentReferences()
         {
             foreach (KBObjectPart part in Parts)
                 foreach (EntityReference r in part.GetPartReferences() ?? new EntityReference[0])
-                    if (r != null)
+                    if (r != null && r.To != null)
                         yield return r;
             foreach (EntityReferenceTo r in externalReferences)
                 yield return new EntityReference(Model, Key, r.To, 1, r.ReferenceType);
+            foreach (EntityReference r in ContentReferences())
+                yield return r;
         }
+
+        /// <summary>The references that the object's content makes, such as a procedure's calls.</summary>
+        protected virtual IEnumerable<EntityReference> ContentReferences() { yield break; }
 
         /// <summary>The references of every object of the model to this one.</summary>
         public IEnumerable<EntityReference> GetReferencesTo()
@@ -266,6 +281,8 @@ namespace Artech.Architecture.Common.Objects
             history.Add(DateTime.Now);
             foreach (KBObjectPart part in Parts)
                 part.Data = part.Serialize();
+            storedReferences.Clear();
+            storedReferences.AddRange(CurrentReferences().Select(r => new EntityReferenceTo(r.To, 1, r.ReferenceType)));
             Model.KB.Save();
             return true;
         }
@@ -298,7 +315,7 @@ namespace Artech.Architecture.Common.Objects
             XmlElement references = e["References"];
             if (references != null)
                 foreach (XmlElement r in references.ChildNodes.OfType<XmlElement>())
-                    externalReferences.Add(new EntityReferenceTo(new EntityKey(new Guid(r.GetAttribute("type")), int.Parse(r.GetAttribute("id"))), 1,
+                    storedReferences.Add(new EntityReferenceTo(new EntityKey(new Guid(r.GetAttribute("type")), int.Parse(r.GetAttribute("id"))), 1,
                         (ReferenceType)Enum.Parse(typeof(ReferenceType), r.GetAttribute("kind"))));
             foreach (XmlElement h in e.GetElementsByTagName("Saved").OfType<XmlElement>())
                 history.Add(DateTime.Parse(h.GetAttribute("date"), System.Globalization.CultureInfo.InvariantCulture));
@@ -326,7 +343,7 @@ namespace Artech.Architecture.Common.Objects
                 }
             // Part references are written too, so a KB read without the package still knows them.
             writer.WriteStartElement("References");
-            foreach (EntityReference r in GetReferences().Where(r => r.To != null).GroupBy(r => r.To + r.ReferenceType.ToString()).Select(g => g.First()))
+            foreach (EntityReference r in GetReferences())
             {
                 writer.WriteStartElement("Reference");
                 writer.WriteAttributeString("type", r.To.Type.ToString());

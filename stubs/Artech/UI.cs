@@ -129,9 +129,11 @@ namespace Artech.Architecture.UI.Framework.Services
 
         public event EventHandler Changed;
 
+        /// <summary>Opens the KB; its web application serves what was deployed before.</summary>
         public KnowledgeBase Open(string location)
         {
             CurrentKB = KnowledgeBase.Open(location);
+            Artech.Elderen.Common.Services.KBWebApplication.Start(CurrentKB);
             CurrentKB.Saved += (s, e) => OnChanged();
             OnChanged();
             return CurrentKB;
@@ -139,6 +141,7 @@ namespace Artech.Architecture.UI.Framework.Services
 
         public void Close()
         {
+            Artech.Elderen.Common.Services.KBWebApplication.Stop();
             CurrentKB = null;
             OnChanged();
         }

@@ -626,7 +626,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
         }
 
         /// <summary>
-        /// Deletes the procedure after deleting the test sets that call it. Any other caller except
+        /// Deletes the procedure after deleting the test sets that use it. Any other caller except
         /// GXUnit2WebService stops the process with an exception before anything is deleted.
         /// </summary>
         public void deleteProcedure(string procedure)
@@ -635,7 +635,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             List<EntityKey> references = new List<EntityKey>();
             foreach (EntityReference entityReference in pp.GetReferencesTo())
             {
-                if (entityReference.ReferenceType == ReferenceType.CALL)
+                if (entityReference.ReferenceType == ReferenceType.CALL || entityReference.ReferenceType == ReferenceType.Use)
                 {
                     KBObject refered = UIServices.KB.CurrentModel.Objects.Get(entityReference.From);
                     if (refered is TestSet)
