@@ -508,9 +508,9 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
 
             if (level != EnumLogLevel.Nothing && dt != null)
             {
-                // With an error-only level a test set is written only when its result is Fail; all
-                // other results produce nothing.
-                if ((level == EnumLogLevel.PartialError || level == EnumLogLevel.TotalError) && !(dt.Result.Result == DTTestSetEnumResult.Fail))
+                // With an error-only level a test set is written only when its result is Fail or
+                // NotExecuted, as saveTestSetLog counts errors; an OK set produces nothing.
+                if ((level == EnumLogLevel.PartialError || level == EnumLogLevel.TotalError) && !(dt.Result.Result == DTTestSetEnumResult.Fail || dt.Result.Result == DTTestSetEnumResult.NotExecuted))
                 {
                 }
                 else
