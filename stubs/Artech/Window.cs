@@ -40,6 +40,8 @@ namespace Artech.Architecture.UI.Framework.Commands
             public static readonly CommandKey New = Key("New");
             public static readonly CommandKey Save = Key("Save");
             public static readonly CommandKey Close = Key("Close");
+            public static readonly CommandKey Export = Key("Export");
+            public static readonly CommandKey Import = Key("Import");
             public static readonly CommandKey Exit = Key("Exit");
             public static readonly CommandKey KBProperties = Key("KBProperties");
             public static readonly CommandKey Options = Key("Options");
@@ -287,6 +289,8 @@ namespace Artech.Core.UI
             commands.AddCommand(CommandKeys.Core.New, New, WhenKBOpen);
             commands.AddCommand(CommandKeys.Core.Save, p => ActiveDocument().Save() || true, WhenDocument);
             commands.AddCommand(CommandKeys.Core.Close, p => { ActiveDocument().Close(); return true; }, WhenDocument);
+            commands.AddCommand(CommandKeys.Core.Export, Export, WhenDocument);
+            commands.AddCommand(CommandKeys.Core.Import, Import, WhenKBOpen);
             commands.AddCommand(CommandKeys.Core.KBProperties, p => { new PropertiesDialog(UIServices.KB.CurrentModel).ShowDialog(); return true; }, WhenKBOpen);
             commands.AddCommand(CommandKeys.Core.Exit, p => { MdiMainWindow.Environment.Close(); return true; });
             commands.AddCommand(CommandKeys.Core.Options, p => { new OptionsDialog().ShowDialog(); return true; });
@@ -312,6 +316,36 @@ namespace Artech.Core.UI
         {
             status.State = UIServices.KB.CurrentKB != null ? CommandState.Enabled : CommandState.Disabled;
             return true;
+        }
+
+        /// <summary>Exports the active document's object to a file, given or asked.</summary>
+        private static bool Export(params object[] parameters)
+        {
+            string file = parameters.Length > 0 ? (string)parameters[0] : AskFile(new SaveFileDialog());
+            if (file != null)
+                Artech.Common.Helpers.Kmw.KmwExporter.Export(ActiveDocument().Object, file);
+            return true;
+        }
+
+        /// <summary>Imports the objects of a file, given or asked, and opens the last one.</summary>
+        private static bool Import(params object[] parameters)
+        {
+            string file = parameters.Length > 0 ? (string)parameters[0] : AskFile(new OpenFileDialog());
+            if (file == null)
+                return true;
+            KBObject obj = Artech.Common.Helpers.Kmw.KmwExporter.Import(UIServices.KB.CurrentModel, file);
+            if (obj != null)
+                UIServices.DocumentManager.OpenDocument(obj);
+            return true;
+        }
+
+        private static string AskFile(FileDialog dialog)
+        {
+            using (dialog)
+            {
+                dialog.Filter = "Export files (*.xml)|*.xml";
+                return dialog.ShowDialog() == DialogResult.OK ? dialog.FileName : null;
+            }
         }
 
         /// <summary>
