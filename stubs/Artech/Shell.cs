@@ -196,6 +196,13 @@ namespace Artech.FrameworkDE
                     writer.WriteAttributeString("closed", pane.IsClosed ? "true" : "false");
                     writer.WriteEndElement();
                 }
+                foreach (IToolWindow bar in UIServices.NavigatorView.ToolWindows.Where(ShouldSerializeToolWindow))
+                {
+                    writer.WriteStartElement("ToolWindow");
+                    writer.WriteAttributeString("id", bar.Id.ToString());
+                    writer.WriteAttributeString("bar", "true");
+                    writer.WriteEndElement();
+                }
                 writer.WriteStartElement("ExtraInfo");
                 WriteExtraInfo(writer);
                 writer.WriteEndElement();
@@ -218,8 +225,20 @@ namespace Artech.FrameworkDE
                 return;
             }
             foreach (XmlElement e in doc.DocumentElement.SelectNodes("ToolWindow"))
+            {
+                Guid id = new Guid(e.GetAttribute("id"));
                 if (e.GetAttribute("closed") == "true")
-                    CloseToolWindow(new Guid(e.GetAttribute("id")));
+                    CloseToolWindow(id);
+                if (e.GetAttribute("bar") != "true")
+                    continue;
+                // A tool window that was a navigator bar goes back to the navigator.
+                DockableControlPane pane = dockManager.PaneFromKey(id.ToString());
+                IToolWindow bar = pane != null ? (IToolWindow)pane.Control : CreateToolWindow(id);
+                if (pane != null)
+                    pane.Close(true);
+                if (bar != null)
+                    UIServices.NavigatorView.InsertBar(bar);
+            }
             LoadExtraInfo(doc.DocumentElement["ExtraInfo"]);
         }
     }

@@ -40,15 +40,16 @@ namespace Artech.Elderen.Common.Services
             IsBuilding = true;
             try
             {
-                Procedure proc = (Procedure)Artech.Architecture.UI.Framework.Services.UIServices.KB.CurrentModel.Objects.Get(key);
-                CommonServices.Output.AddLine("Building " + proc.Name);
-                if ("SOAP".Equals(proc.GetPropertyValue<string>("CALL_PROTOCOL"), StringComparison.OrdinalIgnoreCase))
+                KBObject obj = Artech.Architecture.UI.Framework.Services.UIServices.KB.CurrentModel.Objects.Get(key);
+                Procedure proc = obj as Procedure;
+                CommonServices.Output.AddLine("Building " + obj.Name);
+                if (proc != null && "SOAP".Equals(proc.GetPropertyValue<string>("CALL_PROTOCOL"), StringComparison.OrdinalIgnoreCase))
                 {
                     proc.SetPropertyValue(KBWebApplication.DeployedSource, proc.ProcedurePart.Source);
                     KBWebApplication.Start(proc.Model.KB);
                     CommonServices.Output.AddLine(proc.Name + " deployed at " + KBWebApplication.Address(proc));
                 }
-                proc.Model.KB.Save();
+                obj.Model.KB.Save();
             }
             finally
             {

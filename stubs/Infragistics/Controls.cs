@@ -214,16 +214,21 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             Refresh();
         }
 
-        /// <summary>Activates the tab, lets the handlers fill its context menu and shows it.</summary>
-        public IGPopupMenu ShowContextMenu(MdiTab tab, Point location)
+        /// <summary>Activates the tab and lets the handlers fill its context menu.</summary>
+        public IGPopupMenu BuildContextMenu(MdiTab tab)
         {
             Select(tab);
             IGPopupMenu menu = new IGPopupMenu();
             if (InitializeContextMenu != null)
                 InitializeContextMenu(this, new MdiTabContextMenuEventArgs(tab, menu));
-            if (menu.MenuItems.Count > 0 && strip.IsHandleCreated)
-                menu.Show(strip, location);
             return menu;
+        }
+
+        public void ShowContextMenu(MdiTab tab, Point location)
+        {
+            IGPopupMenu menu = BuildContextMenu(tab);
+            if (menu.MenuItems.Count > 0)
+                menu.Show(strip, location);
         }
 
         public void BeginInit() { }
@@ -363,6 +368,9 @@ namespace Infragistics.Win.UltraWinDock
             TabControl side = pane.Page.Parent as TabControl;
             if (side == null)
                 return;
+            // Another page is selected first: Mono's TabControl keeps the index of a removed page.
+            if (side.SelectedTab == pane.Page)
+                side.SelectedIndex = side.TabPages.Count > 1 && side.SelectedIndex == 0 ? 1 : 0;
             side.TabPages.Remove(pane.Page);
             side.Visible = side.TabPages.Count > 0 && !Unpinned;
         }
