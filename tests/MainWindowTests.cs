@@ -18,6 +18,8 @@ namespace Elderen.Tests
             MenuStrip menu = window.Menu.Strip;
             Assert.Equal(new[] { "File", "Edit", "View", "Tools", "GXUnit2", "Help" }, menu.Items.Cast<ToolStripItem>().Where(i => i.Name != "").Select(i => i.Name));
 
+            Assert.Equal(new[] { "Output", "FolderView", "TabbedDocuments" }, ((ToolStripMenuItem)menu.Items["View"]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Name));
+
             IToolWindow testSets;
             Assert.True(window.TryGetToolWindow(ToolWindowTesteableProcs.guid, out testSets));
             Assert.IsType<ToolWindowTesteableProcs>(testSets);

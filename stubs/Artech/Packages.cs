@@ -128,20 +128,16 @@ namespace Artech.Core
         /// <summary>Hands the declaration embedded in the package's assembly to the loader.</summary>
         public static void AddDeclarationXml(IMenuBuilder builder, IGxPackage package, ILayerLoader loader)
         {
-            Assembly assembly = package.GetType().Assembly;
-            Package definition = ReadDeclaration(assembly);
+            Package definition = ReadDeclaration(package.GetType());
             if (definition != null)
-                loader.Load(definition, assembly, package, GxServiceManager.NamedServices, builder);
+                loader.Load(definition, package.GetType().Assembly, package, GxServiceManager.NamedServices, builder);
         }
 
-        /// <summary>The resource of the assembly whose name ends in "package.xml", if any.</summary>
-        public static Package ReadDeclaration(Assembly assembly)
+        /// <summary>The package's declaration: the resource "&lt;package's namespace&gt;.package.xml", if any.</summary>
+        public static Package ReadDeclaration(Type packageType)
         {
-            string name = assembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("package.xml", StringComparison.OrdinalIgnoreCase));
-            if (name == null)
-                return null;
-            using (Stream stream = assembly.GetManifestResourceStream(name))
-                return (Package)new XmlSerializer(typeof(Package)).Deserialize(stream);
+            using (Stream stream = packageType.Assembly.GetManifestResourceStream(packageType.Namespace + ".package.xml"))
+                return stream == null ? null : (Package)new XmlSerializer(typeof(Package)).Deserialize(stream);
         }
     }
 }
@@ -226,7 +222,7 @@ namespace Artech.Architecture.Common.Packages
                     PackageInitializing(this, new PackageEventArgs(package.Name));
                 package.Initialize(GxServiceManager.Services);
                 packages.Add(package);
-                Package definition = Artech.Core.PackageDeclarationLoader.ReadDeclaration(type.Assembly);
+                Package definition = Artech.Core.PackageDeclarationLoader.ReadDeclaration(type);
                 if (definition != null)
                     LayerLoader.Load(definition, type.Assembly, package, GxServiceManager.NamedServices, builder);
                 if (PackageLoaded != null)
