@@ -56,14 +56,19 @@ namespace Artech.Core.UI.Documents
                 Object.Reload();
         }
 
+        /// <summary>Whether the document agreed to its last close; the main window closes it after.</summary>
+        public bool CloseApproved { get; private set; }
+
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            if (e.Cancel || !IsDirty)
-                return;
-            DialogResult answer = Artech.Architecture.UI.Framework.Services.UIServices.DocumentManager.SavePrompt(this);
-            if (answer == DialogResult.Cancel || (answer == DialogResult.Yes && !Save()))
-                e.Cancel = true;
+            if (!e.Cancel && IsDirty)
+            {
+                DialogResult answer = Artech.Architecture.UI.Framework.Services.UIServices.DocumentManager.SavePrompt(this);
+                if (answer == DialogResult.Cancel || (answer == DialogResult.Yes && !Save()))
+                    e.Cancel = true;
+            }
+            CloseApproved = !e.Cancel;
         }
     }
 }
@@ -144,7 +149,7 @@ namespace Artech.Architecture.UI.Framework.Services
             foreach (DocumentWindow document in Documents.ToList())
             {
                 document.Close();
-                if (!document.IsDisposed && document.Visible)
+                if (!document.IsDisposed && document.Visible && !document.CloseApproved)
                     return false;
             }
             return true;
