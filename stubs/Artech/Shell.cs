@@ -306,8 +306,6 @@ namespace Artech.Architecture.UI.Framework.Services
             InsertBar(folderView);
         }
 
-        public NavigatorView GetNavigator() { return this; }
-
         public bool IsNavigatorDefaultBar(Guid id) { return defaultBars.Contains(id); }
 
         public void InsertBar(IToolWindow bar)
@@ -380,13 +378,10 @@ namespace Artech.Architecture.UI.Framework.Services
     public class TrackSelectionService
     {
         public object Selection { get; private set; }
-        public event EventHandler SelectionChanged;
 
         public void OnSelectChange(object container, object selection)
         {
             Selection = selection;
-            if (SelectionChanged != null)
-                SelectionChanged(this, EventArgs.Empty);
         }
     }
 }

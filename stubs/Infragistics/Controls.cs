@@ -107,7 +107,6 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 
         public TabGroupSettings TabGroupSettings { get; private set; }
         public TabSettings TabSettings { get; private set; }
-        public ToolStrip TabStrip { get { return strip; } }
 
         public event CancelableMdiTabEventHandler TabClosing;
         public event MdiTabEventHandler TabSelected;
@@ -348,11 +347,6 @@ namespace Infragistics.Win.UltraWinDock
                 side.Visible = false;
             foreach (Splitter splitter in splitters.Values)
                 splitter.Visible = false;
-        }
-
-        public bool IsVisible(DockableControlPane pane)
-        {
-            return !pane.IsClosed && pane.Page.Parent != null && pane.Page.Parent.Visible;
         }
 
         internal void Place(DockableControlPane pane)
