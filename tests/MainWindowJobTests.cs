@@ -200,30 +200,37 @@ namespace Elderen.Tests
         {
             MainWindow window = Host.Start();
             Host.OpenSampleKB();
+            string kb = Path.Combine(UIServices.KB.CurrentKB.Location, KnowledgeBase.FileName);
             EditorDriver editor = EditorDriver.New("Unsaved");
             editor.Choose("Add");
             editor.Click("buttonAddRowGridValues");
             Func<DocumentWindow, DialogResult> answer = UIServices.DocumentManager.SavePrompt;
-            UIServices.DocumentManager.SavePrompt = d => DialogResult.Cancel;
+            Queue<DialogResult> answers = new Queue<DialogResult>(new[] { DialogResult.Cancel, DialogResult.Yes });
+            UIServices.DocumentManager.SavePrompt = d => answers.Dequeue();
+            // The shared test window stays open: its last closing handler notes whether it would close.
+            bool closes = false;
+            FormClosingEventHandler keepOpen = (s, e) => { closes = !e.Cancel; e.Cancel = true; };
+            window.FormClosing += keepOpen;
+            MdiPane bar = new MdiPane { ToolName = "Bar" };
             try
             {
-                System.ComponentModel.CancelEventArgs refused = new System.ComponentModel.CancelEventArgs();
-                typeof(MdiMainWindow).GetMethod("OnClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { refused });
-                Assert.True(refused.Cancel);
+                window.DispatchCommand(CommandKeys.Core.Exit);
+                Assert.False(closes);
+                Assert.Single(answers);
                 Assert.NotNull(UIServices.KB.CurrentKB);
                 Assert.Contains(editor.Document, UIServices.DocumentManager.Documents);
+
+                UIServices.NavigatorView.InsertBar(bar);
+                File.Delete(MdiMainWindow.LayoutFile);
+                window.DispatchCommand(CommandKeys.Core.Exit);
+                Assert.True(closes);
             }
             finally
             {
+                window.FormClosing -= keepOpen;
                 UIServices.DocumentManager.SavePrompt = answer;
             }
-
-            MdiPane bar = new MdiPane { ToolName = "Bar" };
-            UIServices.NavigatorView.InsertBar(bar);
-            File.Delete(MdiMainWindow.LayoutFile);
-            System.ComponentModel.CancelEventArgs exit = new System.ComponentModel.CancelEventArgs();
-            typeof(MdiMainWindow).GetMethod("OnClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { exit });
-            Assert.False(exit.Cancel);
+            Assert.Contains("name=\"Unsaved\"", File.ReadAllText(kb));
             Assert.Empty(UIServices.DocumentManager.Documents);
             Assert.Null(UIServices.KB.CurrentKB);
             string layout = File.ReadAllText(MdiMainWindow.LayoutFile);

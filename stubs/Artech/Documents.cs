@@ -56,19 +56,16 @@ namespace Artech.Core.UI.Documents
                 Object.Reload();
         }
 
-        /// <summary>Whether the document agreed to its last close; the main window closes it after.</summary>
-        public bool CloseApproved { get; private set; }
-
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            if (!e.Cancel && IsDirty)
-            {
-                DialogResult answer = Artech.Architecture.UI.Framework.Services.UIServices.DocumentManager.SavePrompt(this);
-                if (answer == DialogResult.Cancel || (answer == DialogResult.Yes && !Save()))
-                    e.Cancel = true;
-            }
-            CloseApproved = !e.Cancel;
+            // Closing the main window asks each document once, through CloseAll; asked here first
+            // as well, a cancel kept the exit cancelled whatever the second ask answered.
+            if (e.Cancel || !IsDirty || e.CloseReason == CloseReason.MdiFormClosing)
+                return;
+            DialogResult answer = Artech.Architecture.UI.Framework.Services.UIServices.DocumentManager.SavePrompt(this);
+            if (answer == DialogResult.Cancel || (answer == DialogResult.Yes && !Save()))
+                e.Cancel = true;
         }
     }
 }
@@ -149,7 +146,7 @@ namespace Artech.Architecture.UI.Framework.Services
             foreach (DocumentWindow document in Documents.ToList())
             {
                 document.Close();
-                if (!document.IsDisposed && document.Visible && !document.CloseApproved)
+                if (!document.IsDisposed && document.Visible)
                     return false;
             }
             return true;
