@@ -186,7 +186,8 @@ namespace Elderen.Tests
             EditorDriver editor = EditorDriver.New("Words");
             editor.Choose("Greeting");
             Assert.True(editor.Save());
-            editor.Document.Close();
+            UIServices.Objects.AskName = n => n + "Copy";
+            Assert.NotNull(UIServices.Objects.Copy(editor.Document.Object));
             RunDriver.Run(false, "Words").Close();
             ToolWindowTesteableProcs window = RunDriver.ToolWindow();
             Button delete = (Button)window.Controls.Find("buttonDelete", true).Single();
@@ -198,12 +199,14 @@ namespace Elderen.Tests
 
             RunDriver.Tree(window).SelectedNode = RunDriver.Tree(window).Nodes["Greeting"].Nodes["Words"];
             delete.PerformClick();
-            string[] names = Host.Reopen().Objects.GetAll().Select(o => o.Name).ToArray();
+            string[] names = model.Objects.GetAll().Select(o => o.Name).ToArray();
             Assert.DoesNotContain("Greeting", names);
             Assert.DoesNotContain("Words", names);
+            Assert.DoesNotContain("WordsCopy", names);
             Assert.DoesNotContain("GXUnit2WebService", names);
             Assert.Contains("AddPass", names);
             Assert.Equal(new[] { "Add" }, RunDriver.Tree(window).Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(names, Host.Reopen().Objects.GetAll().Select(o => o.Name));
         }
     }
 }

@@ -130,10 +130,11 @@ namespace Artech.Architecture.Common.Objects
 
         public KBObject Get(EntityKey key) { return objects.FirstOrDefault(o => o.Key.Equals(key)); }
 
+        /// <summary>A new object's id, given when it is created, so references made before its first save point at it.</summary>
+        internal int NewId() { return ++lastId; }
+
         internal void Attach(KBObject obj)
         {
-            if (obj.Id == 0)
-                obj.Id = lastId + 1;
             lastId = Math.Max(lastId, obj.Id);
             if (!objects.Contains(obj))
                 objects.Add(obj);
@@ -157,6 +158,7 @@ namespace Artech.Architecture.Common.Objects
         {
             Model = model;
             Type = type;
+            Id = model.Objects.NewId();
             Name = "";
             Description = "";
             Parts = new KBPartCollection<KBObject, KBObjectPart>();
@@ -207,7 +209,7 @@ namespace Artech.Architecture.Common.Objects
         public string Description { get; set; }
         public EntityKey Key { get { return new EntityKey(Type, Id); } }
         public KBPartCollection<KBObject, KBObjectPart> Parts { get; private set; }
-        public bool IsNew { get { return Id == 0 || Model.Objects.Get(Key) != this; } }
+        public bool IsNew { get { return Model.Objects.Get(Key) != this; } }
         public List<DateTime> History { get { return history; } }
         private readonly List<DateTime> history = new List<DateTime>();
 
@@ -223,7 +225,9 @@ namespace Artech.Architecture.Common.Objects
             doc.LoadXml(text.ToString());
             KBObject copy = Create(Model, Type);
             copy.ReadXml(doc.DocumentElement);
-            copy.Id = 0;
+            copy.Id = Model.Objects.NewId();
+            // The copy holds the references its original holds.
+            copy.externalReferences.AddRange(copy.storedReferences);
             copy.Name = name;
             copy.history.Clear();
             return copy;
@@ -268,7 +272,7 @@ namespace Artech.Architecture.Common.Objects
         }
 
         /// <summary>
-        /// Raises the before-save event; unless a participant cancels it, the object takes its id,
+        /// Raises the before-save event; unless a participant cancels it, the object joins the model,
         /// its parts are serialized and the KB file is written. Returns whether it was saved.
         /// </summary>
         public bool SaveObject()
