@@ -59,8 +59,8 @@ namespace Artech.Core.UI.Documents
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            // Closing the main window asks each document once, through CloseAll; asked here first
-            // as well, a cancel kept the exit cancelled whatever the second ask answered.
+            // The main window asks each document once as it closes, through CloseAll; the closing
+            // that reaches the documents before it is left to that ask.
             if (e.Cancel || !IsDirty || e.CloseReason == CloseReason.MdiFormClosing)
                 return;
             DialogResult answer = Artech.Architecture.UI.Framework.Services.UIServices.DocumentManager.SavePrompt(this);
