@@ -135,6 +135,9 @@ namespace Elderen.Tests
             editor.Click("buttonAddRowGridValues");
             editor.Click("buttonAddRowGridValues");
             Assert.Equal(new[] { "Caso1", "Caso2" }, editor.Column(editor.Cases, 0));
+            Assert.False(editor.Edit(editor.Cases, 0, "ColumnTestCaseName", "Caso2"));
+            Assert.Equal("error: You can't repeat the name for the Test Case", Error);
+            Assert.True(editor.Edit(editor.Cases, 0, "ColumnTestCaseName", "Caso1"));
             Assert.True(editor.RunUPTs.Enabled);
             Assert.True(editor.Edit(editor.Cases, 1, "ColumnTestCaseName", ""));
             editor.Click("buttonAddRowGridValues");
@@ -239,6 +242,8 @@ namespace Elderen.Tests
             Assert.False(editor.Save());
             Assert.Equal("error: The procedure to test is not valid", Error);
             Assert.DoesNotContain(editor.Document.Object, UIServices.KB.CurrentModel.Objects.GetAll());
+            editor.Choose("Greeting");
+            Assert.True(editor.Save());
             editor.Document.Close();
         }
 

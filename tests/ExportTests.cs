@@ -80,6 +80,7 @@ namespace Elderen.Tests
             Host.Start().DispatchCommand(CommandKeys.Core.Import, file);
             TestSetPart part = UIServices.KB.CurrentModel.Objects.GetAll().Single(o => o.Name == "AddTests").Parts.Get<TestSetPart>();
             Assert.Empty(part.getUPTs());
+            Assert.DoesNotContain(null, part.GetPartReferences());
             Assert.Equal(2, part.getTestCases().Count);
             Assert.True(UIServices.DocumentManager.CloseAll());
         }

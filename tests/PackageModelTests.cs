@@ -63,12 +63,16 @@ namespace Elderen.Tests
         [Fact]
         public void OnlyTestableProceduresAreOfferedWithTheirUPTs()
         {
-            Host.OpenSampleKB();
+            KBModel model = Host.OpenSampleKB();
             IGXComponent component = Factory.getInstance().getIGXComponent();
             string[] testable = component.retrieveProceduresToTest().Select(p => p.getProcedureName()).ToArray();
             Assert.Contains("Add", testable);
             Assert.Contains("IsAfter2000", testable);
             Assert.DoesNotContain("PictureSize", testable);
+            Procedure greeting = Procedure.Get(model, "Greeting");
+            greeting.Rules.Source = "Parm(in: &Name, out: &Undefined);";
+            Assert.DoesNotContain("Greeting", component.retrieveProceduresToTest().Select(p => p.getProcedureName()));
+            Assert.False(component.isValidProcedureToTest(greeting.Id));
 
             Assert.Equal(new[] { "CheckAdd" }, component.retrieveUPTs("Add").Select(p => p.getProcedureName()));
             Assert.Equal(new[] { "CheckAnswer" }, component.retrieveUPTs("Answer").Select(p => p.getProcedureName()));

@@ -60,15 +60,23 @@ namespace Elderen.Tests
 
         public static TreeView Tree(Control parent) { return parent.Controls.OfType<TreeView>().Single(); }
 
-        /// <summary>Checks the test sets in the tool window, runs them and waits for the results window.</summary>
-        public static OutturnResult Run(bool forceBuild, params string[] testSets)
+        public static OutturnResult Run(bool forceBuild, params string[] testSets) { return Run(null, forceBuild, testSets); }
+
+        /// <summary>
+        /// Checks the test sets in the tool window, runs them and waits for the results window;
+        /// beforeRun is given the Run button just before it is clicked.
+        /// </summary>
+        public static OutturnResult Run(Action<Button> beforeRun, bool forceBuild, params string[] testSets)
         {
             ToolWindowTesteableProcs window = ToolWindow();
             foreach (TreeNode procedure in Tree(window).Nodes)
                 foreach (TreeNode testSet in procedure.Nodes)
                     testSet.Checked = testSets.Contains(testSet.Text);
             ((CheckBox)window.Controls.Find("checkForceBuild", true).Single()).Checked = forceBuild;
-            ((Button)window.Controls.Find("buttonRun", true).Single()).PerformClick();
+            Button run = (Button)window.Controls.Find("buttonRun", true).Single();
+            if (beforeRun != null)
+                beforeRun(run);
+            run.PerformClick();
             OutturnResult results = Application.OpenForms.OfType<OutturnResult>().Single();
             DateTime limit = DateTime.Now.AddSeconds(60);
             while (!results.ControlBox && DateTime.Now < limit)
@@ -144,6 +152,14 @@ namespace Elderen.Tests
             OutturnResult results = RunDriver.Run(true, "AddPass", "Words");
             Assert.Equal(new[] { "AddPass:failed", "Words:ok Caso1:ok" }, RunDriver.Summary(results));
             Assert.Contains(">> This TestSet will not be executed due to a mismatch with the tested Procedure.", RunDriver.Detail(results, "AddPass"));
+            TreeView closed = RunDriver.Tree(results);
+            results.Close();
+
+            // A test set renamed after it was checked is not run; the closed results window keeps its own results.
+
+            results = RunDriver.Run(run => model.Objects.GetAll().Single(o => o.Name == "AddPass").Name = "Renamed", false, "AddPass", "Words");
+            Assert.Equal(new[] { "Words:ok Caso1:ok" }, RunDriver.Summary(results));
+            Assert.Equal(2, closed.Nodes.Count);
             results.Close();
 
             model.KB.Environment.SetPropertyValue("WebRoot", "http://localhost:1/SampleKB/");
@@ -164,7 +180,10 @@ namespace Elderen.Tests
             Assert.Equal("SOAP", Procedure.Get(model, "GXUnit2WebService").GetPropertyValue<string>("CALL_PROTOCOL"));
 
             model = Host.Reopen();
-            OutturnResult results = RunDriver.Run(false, "Words");
+            // Run clicked twice runs the test sets once.
+            OutturnResult results = RunDriver.Run(run => run.PerformClick(), false, "Words");
+            for (DateTime until = DateTime.Now.AddSeconds(2.5); DateTime.Now < until; System.Threading.Thread.Sleep(20))
+                Application.DoEvents();
             Assert.Equal(1, RunDriver.Builds);
             Assert.Equal(new[] { "Words:ok Caso1:ok" }, RunDriver.Summary(results));
             results.Close();
@@ -176,6 +195,11 @@ namespace Elderen.Tests
             Assert.True(copy.SaveObject());
             RunDriver.Run(false, "Words").Close();
             Assert.Equal(3, RunDriver.Builds);
+
+            // Each signature's call passes that signature's arguments only.
+            Procedure.Get(model, "Add").Rules.Source = "Parm(in: &A, in: &B, out: &Sum); Parm(in: &A, out: &Sum);";
+            RunDriver.Run(false, "Words").Close();
+            Assert.Contains("Add.Call(  &Add_A, &Add_Sum) ", Procedure.Get(model, "GXUnit2WebService").ProcedurePart.Source);
         }
 
         [Fact]

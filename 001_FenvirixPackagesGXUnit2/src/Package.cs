@@ -198,6 +198,7 @@ namespace Fenvirix.Packages.GXUnit2
                     // The dialog is modal, so the cancel flag is read only after the user has
                     // closed it.
                     dialogEditor.ShowDialog();
+                    dialogEditor.Dispose();
                     // A value of 1 means the user cancelled the review, and the document is then
                     // not opened.
                     if (testSetPart.getCancelButtonPressed() == 1)

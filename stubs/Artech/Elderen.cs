@@ -93,27 +93,27 @@ namespace Artech.Elderen.Common.Objects
         }
 
         /// <summary>
-        /// The signature of the Parm(...) rule: each parameter with its accessor (in:, out:, inout:,
+        /// One signature per Parm(...) rule: each parameter with its accessor (in:, out:, inout:,
         /// none meaning inout), a variable when written with &amp; (null when undefined), else an
         /// attribute.
         /// </summary>
         public IEnumerable<Signature> GetSignatures()
         {
-            Match parm = Regex.Match(Rules.Source ?? "", @"\bparm\s*\(([^)]*)\)", RegexOptions.IgnoreCase);
-            if (!parm.Success)
-                yield break;
-            List<Parameter> parameters = new List<Parameter>();
-            foreach (string item in parm.Groups[1].Value.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+            foreach (Match parm in Regex.Matches(Rules.Source ?? "", @"\bparm\s*\(([^)]*)\)", RegexOptions.IgnoreCase))
             {
-                Match m = Regex.Match(item, @"^(?:(inout|in|out)\s*:)?\s*(&?)(\w+)$", RegexOptions.IgnoreCase);
-                RuleDefinition.ParameterAccess access = RuleDefinition.ParameterAccess.INOUT;
-                if (m.Groups[1].Success)
-                    access = (RuleDefinition.ParameterAccess)Enum.Parse(typeof(RuleDefinition.ParameterAccess), m.Groups[1].Value, true);
-                Variable obj = m.Groups[2].Value == "&" ? Variables.GetVariable(m.Groups[3].Value)
-                    : new Variable(m.Groups[3].Value, null) { Type = eDBType.ATTRIBUTE };
-                parameters.Add(new Parameter(obj, access));
+                List<Parameter> parameters = new List<Parameter>();
+                foreach (string item in parm.Groups[1].Value.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+                {
+                    Match m = Regex.Match(item, @"^(?:(inout|in|out)\s*:)?\s*(&?)(\w+)$", RegexOptions.IgnoreCase);
+                    RuleDefinition.ParameterAccess access = RuleDefinition.ParameterAccess.INOUT;
+                    if (m.Groups[1].Success)
+                        access = (RuleDefinition.ParameterAccess)Enum.Parse(typeof(RuleDefinition.ParameterAccess), m.Groups[1].Value, true);
+                    Variable obj = m.Groups[2].Value == "&" ? Variables.GetVariable(m.Groups[3].Value)
+                        : new Variable(m.Groups[3].Value, null) { Type = eDBType.ATTRIBUTE };
+                    parameters.Add(new Parameter(obj, access));
+                }
+                yield return new Signature(parameters);
             }
-            yield return new Signature(parameters);
         }
 
         /// <summary>A CALL reference to each procedure that the source calls.</summary>

@@ -113,8 +113,8 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                 {
                     foreach (Artech.Elderen.Common.Objects.Parameter parameter in signature.Parameters)
                     {
-                        // Parameters with no Object are not checked here and do not exclude the
-                        // procedure.
+                        // A parameter with no Object (an undefined variable) excludes the
+                        // procedure, as it does in isValidProcedureToTest.
                         if (parameter.Object != null)
                         {
                             // This type list must match the one in isValidProcedureToTest, or a
@@ -143,6 +143,11 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                                 // parameter loop and the check below leaves the signature loop.
                                 break;
                             }
+                        }
+                        else
+                        {
+                            invalid = true;
+                            break;
                         }
                     }
 
@@ -574,9 +579,9 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             {
                 foreach (Artech.Elderen.Common.Objects.Parameter parameter in signature.Parameters)
                 {
-                    // The excluded types must stay the same as in retrieveProceduresToTest. Unlike
-                    // that method, this one reads parameter.Object with no null check.
-                    if (parameter.Object.Type == (Artech.Elderen.Common.eDBType)0xFE
+                    // The excluded types, and a parameter with no Object, must stay the same as in
+                    // retrieveProceduresToTest.
+                    if (parameter.Object == null || parameter.Object.Type == (Artech.Elderen.Common.eDBType)0xFE
                         || parameter.Object.Type == Artech.Elderen.Common.eDBType.BITMAP
                          || parameter.Object.Type == Artech.Elderen.Common.eDBType.LONGVARBINARY
                          || parameter.Object.Type == Artech.Elderen.Common.eDBType.BLOB

@@ -31,7 +31,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             InitializeComponent();
             WebServiceManager manager = WebServiceManager.getInstance();
             // Subscribes to the shared manager, so results arrive through these events and not
-            // through direct calls.
+            // through direct calls; Dispose unsubscribes.
             manager.TestSetFinalizado += new EventHandler<TestSetFinalizadoArgs>(this.handleTestSetFinalizado);
             manager.InvocacionFinalizada += new EventHandler<TestSetFinalizadoArgs>(this.handleInvocacionFinalizada);
             System.Drawing.Point p = new System.Drawing.Point();
@@ -387,6 +387,11 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                WebServiceManager.getInstance().TestSetFinalizado -= new EventHandler<TestSetFinalizadoArgs>(this.handleTestSetFinalizado);
+                WebServiceManager.getInstance().InvocacionFinalizada -= new EventHandler<TestSetFinalizadoArgs>(this.handleInvocacionFinalizada);
             }
             base.Dispose(disposing);
         }

@@ -118,10 +118,12 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                     bool hasSignatures = pr.Rules.Signatures.Count > 0;
                     if (hasSignatures)
                     {
-                        // varsProc and varsUPT are declared per procedure, not per signature, so
-                        // with several signatures the argument lists keep growing across them.
+                        // varsProc and varsUPT start again for each signature, so each call
+                        // passes only that signature's arguments.
                         foreach (Signature sig in pr.GetSignatures())
                         {
+                            varsProc = "  ";
+                            varsUPT = "";
                             procPart +=
                                 "&exito = &readXML.ReadType(1, 'variables') " +
                                 "if &exito > 0 and &readXML.IsSimple = false ";

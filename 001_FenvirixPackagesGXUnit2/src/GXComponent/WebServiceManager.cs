@@ -132,6 +132,10 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             
             // Creo el timer que espera a que el Build termine, cada 1 seg habrá un Tick y se chequeará si el proyecto 
             // terminó de buildearse
+            // A timer still waiting from an earlier call is stopped, as this call's list has
+            // replaced its own.
+            if (Clock != null)
+                Clock.Stop();
             Clock = new System.Windows.Forms.Timer();
             // Polls the build state every 1000 ms on the UI thread, so processing never overlaps a
             // running build.
@@ -181,8 +185,8 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                     TestSet ts = null;
                     String finalXML = "";
 
-                    // Linear scan of all model objects; if no TestSet matches the name, ts keeps
-                    // the last TestSet seen (or null), so names must exist.
+                    // Linear scan of all model objects; a name that no TestSet has any more (renamed
+                    // or deleted since it was chosen) is skipped.
                     foreach (KBObject obj in UIServices.KB.CurrentModel.Objects.GetAll())
                     {
                         // La cast se puede hacer porque se controla qué tipo de objeto tiene cada TestSet component
@@ -197,6 +201,8 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                             }
                         }
                     }
+                    if (ts == null || ts.Name != name)
+                        continue;
 
                     TestSetPart tsPart = ts.Parts.Get<TestSetPart>();
 

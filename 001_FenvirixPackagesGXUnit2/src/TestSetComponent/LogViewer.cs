@@ -16,6 +16,9 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
 {
   public partial class LogViewer : Form
   {
+    // The bold and regular row fonts are made once and shared by the rows of both grids.
+    private readonly Font boldRowFont = new Font("Microsoft Sans Serif", 8, FontStyle.Bold);
+    private readonly Font regularRowFont = new Font("Microsoft Sans Serif", 8, FontStyle.Regular);
 
     public LogViewer ()
     {
@@ -416,12 +419,12 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
       {
         if (row.Selected)
         {
-          Font myFont = new Font(new FontFamily("Microsoft Sans Serif"), 8, FontStyle.Bold);
+          Font myFont = boldRowFont;
           row.DefaultCellStyle.Font = myFont;
         }
         else
         {
-          Font myFont = new Font(new FontFamily("Microsoft Sans Serif"), 8, FontStyle.Regular);
+          Font myFont = regularRowFont;
           row.DefaultCellStyle.Font = myFont;
         }
       }
@@ -433,12 +436,12 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
       {
         if (row.Selected)
         {
-          Font myFont = new Font(new FontFamily("Microsoft Sans Serif"), 8, FontStyle.Bold);
+          Font myFont = boldRowFont;
           row.DefaultCellStyle.Font = myFont;
         }
         else
         {
-          Font myFont = new Font(new FontFamily("Microsoft Sans Serif"), 8, FontStyle.Regular);
+          Font myFont = regularRowFont;
           row.DefaultCellStyle.Font = myFont;
         }
       }

@@ -744,10 +744,8 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                                     }
                                     if (decimals == 0)
                                     {
-                                        // Signed numbers may start with one '+' or '-'. The
-                                        // character class also contains ',', so a single leading
-                                        // comma also matches.
-                                        string validation = "^([\\+,\\-]{0,1}[0-9]{1," + length.ToString() + "})$";
+                                        // Signed numbers may start with one '+' or '-'.
+                                        string validation = "^([\\+\\-]{0,1}[0-9]{1," + length.ToString() + "})$";
                                         Regex rgex = new Regex(validation);
                                         MatchCollection match = rgex.Matches(value);
                                         if (match.Count == 0)
@@ -761,10 +759,10 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                                     }
                                     else
                                     {
-                                        string validation = "^([\\+,\\-]{0,1}[0-9]{1," + length.ToString() + "}\\.{1}[0-9]{1," + decimals.ToString() + "})$";
+                                        string validation = "^([\\+\\-]{0,1}[0-9]{1," + length.ToString() + "}\\.{1}[0-9]{1," + decimals.ToString() + "})$";
                                         Regex rgex = new Regex(validation);
                                         MatchCollection match = rgex.Matches(value);
-                                        string validation2 = "^([\\+,\\-]{0,1}[0-9]{1," + length.ToString() + "})$";
+                                        string validation2 = "^([\\+\\-]{0,1}[0-9]{1," + length.ToString() + "})$";
                                         Regex rgex2 = new Regex(validation2);
                                         MatchCollection match2 = rgex2.Matches(value);
                                         if (match.Count == 0 && match2.Count == 0)

@@ -727,15 +727,13 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent {
                     if (dataGridValues.Rows[e.RowIndex].IsNewRow) {
                         return;
                     }
-                    // The last row is skipped by starting at Count - 2; the row being edited is
-                    // still compared with itself when it is not the last, so re-committing an
-                    // unchanged name can be rejected.
+                    // Every other row is compared; the row being edited is skipped, so
+                    // re-committing an unchanged name is accepted.
                     int contadorFilas = dataGridValues.Rows.Count;
-                    contadorFilas--;
                     for (int i = contadorFilas - 1; i >= 0; i--)
                     {
                         String rowValue = (String)dataGridValues.Rows[i].Cells[0].Value;
-                        if (e.FormattedValue.ToString().Equals(rowValue) && dataGridValues[e.ColumnIndex, e.RowIndex].IsInEditMode)
+                        if (i != e.RowIndex && e.FormattedValue.ToString().Equals(rowValue) && dataGridValues[e.ColumnIndex, e.RowIndex].IsInEditMode)
                         {
                             e.Cancel = true;
                             CommonServices.Output.Clear();
@@ -851,9 +849,8 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent {
                                 }
                                 if (Decimals == 0)
                                 {
-                                    // The character class also admits a comma, so a leading ','
-                                    // passes as a sign along with '+' and '-'.
-                                    string regexp = "^([\\+,\\-]{0,1}[0-9]{1," + defaultLength.ToString() + "})$";
+                                    // An optional '+' or '-' sign leads the digits.
+                                    string regexp = "^([\\+\\-]{0,1}[0-9]{1," + defaultLength.ToString() + "})$";
                                     Regex reg = new Regex(regexp);
                                     MatchCollection col = reg.Matches(formattedvalue);
                                     if (col.Count == 0)
@@ -870,12 +867,12 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent {
                                 }
                                 else
                                 {
-                                    string regexp1 = "^([\\+,\\-]{0,1}[0-9]{1," + defaultLength.ToString()
+                                    string regexp1 = "^([\\+\\-]{0,1}[0-9]{1," + defaultLength.ToString()
                                             + "}\\.{1}[0-9]{1," + Decimals.ToString() + "})$";
                                     Regex reg1 = new Regex(regexp1);
                                     MatchCollection col1 = reg1.Matches(formattedvalue);
 
-                                    string regexp2 = "^([\\+,\\-]{0,1}[0-9]{1," + defaultLength.ToString() + "})$";
+                                    string regexp2 = "^([\\+\\-]{0,1}[0-9]{1," + defaultLength.ToString() + "})$";
                                     Regex reg2 = new Regex(regexp2);
                                     MatchCollection col2 = reg2.Matches(formattedvalue);
                                     if (col1.Count == 0 && col2.Count == 0)

@@ -348,8 +348,8 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                                         
                         if (gxUnitComponent.existProcedure(pr))
                         {
-                            // procedureId is set before validation, so an invalid procedure still
-                            // leaves the id assigned after this returns false.
+                            // procedureId is set before validation and cleared again when the
+                            // procedure is not valid, so the next save reads the name anew.
                             this.procedureId = gxUnitComponent.retrieveProcedureData(pr).getProcedureId();
 
                             if (gxUnitComponent.isValidProcedureToTest(this.procedureId))
@@ -360,10 +360,11 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                               t.Key, gxUnitComponent.retrieveProcedureKey(this.procedureId),
                                      1, ReferenceType.Use);
 
-                                referencesList.Add(r);
+                                list.Add(r);
                             }
                             else
                             {
+                                this.procedureId = -1;
                                 CommonServices.Output.Clear();
                                 CommonServices.Output.AddErrorLine("The procedure to test is not valid");
                                 Artech.Core.UI.ToolWindows.ToolWindows.Output.MakeVisible();
@@ -404,7 +405,7 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                           t.Key, gxUnitComponent.retrieveProcedureKey(this.procedureId),
                                  1, ReferenceType.Use);
 
-                        referencesList.Add(r);
+                        list.Add(r);
                     }
                     else
                     {
@@ -437,8 +438,8 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                 this.UPTs = new_upts;
 
 
-                // One Use reference is added per UPT. Each save appends, so referencesList grows
-                // with repeated saves.
+                // One Use reference is added per UPT. The list is built anew on each save and
+                // replaces referencesList once the save succeeds.
                 foreach (UPT upt in new_upts)
                 {
 
@@ -448,13 +449,15 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                       t.Key, gxUnitComponent.retrieveProcedureKey(upt.getUPTId()),
                              1, ReferenceType.Use);
 
-                    referencesList.Add(r);
+                    list.Add(r);
                 
                 }
 
                 this.checkedParametersToTest = test.getCheckedParameters();
 
                 this.runUPTs = ((TestSetEditor)this.Editor).getRunUPTs();
+
+                this.referencesList = list;
 
             }
 
@@ -653,7 +656,7 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
             {
                 this.runUPTs = System.Convert.ToBoolean(navAux.Value);
             }
-            // When the procedure is missing a null reference is appended and procedureId keeps its
+            // When the procedure is missing no reference is added and procedureId keeps its
             // earlier value.
             if (XPathNavHelper.SelectSingleNode(partNavigator, "procedureNameExport", out navAux))
             {
@@ -669,11 +672,6 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
 
                     referencesList.Add(r);
 
-                }
-                else
-                {
-                    EntityReference r = null;
-                    referencesList.Add(r);
                 }
 
             }
@@ -703,8 +701,8 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                                 }
                             } while (navAux.MoveToNextAttribute());
 
-                            // UPTs whose procedure no longer exists are dropped, and only a null
-                            // reference is recorded for them.
+                            // UPTs whose procedure no longer exists are dropped with no
+                            // reference.
                             if (gxUnitComponent.existProcedure(uptId))
                             {
                                 int uptIdInt = gxUnitComponent.retrieveProcedureData(uptId).getProcedureId();
@@ -716,11 +714,6 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
                                 t.Key, gxUnitComponent.retrieveProcedureKey(uptIdInt),
                                      1, ReferenceType.Use);
 
-                                referencesList.Add(r);
-                            }
-                            else
-                            {
-                                EntityReference r = null;
                                 referencesList.Add(r);
                             }
                             navAux.MoveToParent();
