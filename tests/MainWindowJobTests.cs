@@ -78,8 +78,7 @@ namespace Elderen.Tests
             Assert.True(editor.Save());
             DocumentWindow testSet = editor.Document;
             string[] items = ContextMenuOf(window, testSet).Cast<MenuItem>().Where(i => i.Visible).Select(i => i.Text).ToArray();
-            // The one separator item is added twice, so it stands where it was added last.
-            Assert.Equal(new[] { "Close All But This", "Full Screen", "Locate in Folder View", "-", "Save As...", "References", "View History", "Build", "Rebuild", "Run", "View Navigation" },
+            Assert.Equal(new[] { "Close All But This", "-", "Full Screen", "Locate in Folder View", "-", "Save As...", "References", "View History", "Build", "Rebuild", "Run", "View Navigation" },
                 items);
             Assert.False(ContextMenuOf(window, testSet).Cast<MenuItem>().Single(i => i.Text == "Run").Enabled);
 
@@ -99,6 +98,10 @@ namespace Elderen.Tests
             Assert.Equal(new[] { "Run Add:", "  A = 0", "  B = 0", "  Sum = 0" }, CommonServices.Output.Lines);
             Click(ContextMenuOf(window, procedure), "View Navigation");
             Assert.Contains("  AddTwice -> Add (CALL)", CommonServices.Output.Lines);
+            // The commands of a tab that is not the active one act on that tab's document.
+            Assert.NotSame(procedure, window.ActiveMdiChild);
+            Click(ContextMenuOf(window, procedure), "Locate in Folder View");
+            Assert.Same(procedure.Object, UIServices.ModelTree.GetModelTree().Tree.SelectedNode.Tag);
 
             Click(ContextMenuOf(window, procedure), "Close All But This");
             Assert.Equal(new Form[] { procedure }, window.MdiChildren.Where(f => f.Visible));

@@ -213,10 +213,9 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             Refresh();
         }
 
-        /// <summary>Activates the tab and lets the handlers fill its context menu.</summary>
+        /// <summary>Lets the handlers fill the tab's context menu; the tab is not activated.</summary>
         public IGPopupMenu BuildContextMenu(MdiTab tab)
         {
-            Select(tab);
             IGPopupMenu menu = new IGPopupMenu();
             if (InitializeContextMenu != null)
                 InitializeContextMenu(this, new MdiTabContextMenuEventArgs(tab, menu));

@@ -102,6 +102,11 @@ namespace Elderen.Win.GUI
 		private IGMenuItem m_ViewNavegation;
 		private IGMenuItem m_References;
 		private IGMenuItem m_SaveAs;
+		/// <summary>
+		/// The form of the tab whose context menu was opened last; its commands act on it, which
+		/// need not be the active child.
+		/// </summary>
+		private Form m_ContextMenuForm;
 		private string m_LastKB;
 		/// <summary>
 		/// Maps toolbar keys to their visibility before full screen, so OnRestore can bring back
@@ -182,8 +187,9 @@ namespace Elderen.Win.GUI
             EventHandler eHandlerReferences = new EventHandler(OnReferences);
             EventHandler eHandlerSaveAs = new EventHandler(OnSaveAs);
             
-            // One instance of each item is reused for every context menu. m_Separator is added
-            // twice to the same menu in tabbedMdiManager_InitializeContextMenu.
+            // One instance of each item is reused for every context menu. m_Separator is the first
+            // of the two separators in tabbedMdiManager_InitializeContextMenu; a menu item has one
+            // place only, so the second is an item of its own.
             m_Separator = new IGMenuItem("-");
             m_FullScreenCommand = new IGMenuItem(Elderen.Win.Resources.Messages.FullScreen, eHandlerFullScreen);
             m_RestoreWorkspace = new IGMenuItem(Elderen.Win.Resources.Messages.RestoreWorkspace, eHandlerRestore);
@@ -351,6 +357,7 @@ namespace Elderen.Win.GUI
 		{
 			// Afegim les opcions del menu contextual 
 			Menu.MenuItemCollection items = e.ContextMenu.MenuItems;
+			m_ContextMenuForm = e.Tab.Form;
 			// The context menu is filled each time it opens. Close-all-but-this and one of full
 			// screen or restore come first, whichever fits the current mode.
 			items.AddRange( new IGMenuItem[] { (IGMenuItem)m_CloseAllButThis, (IGMenuItem)m_Separator} );
@@ -375,7 +382,7 @@ namespace Elderen.Win.GUI
 				SetMenuItemState(m_ViewNavegation, QueryObjectCmdState(CommandKeys.ElderenUI.ViewNavigation, cmdTarget));
 
                 items = e.ContextMenu.MenuItems;
-                items.AddRange(new IGMenuItem[] {(IGMenuItem)m_LocateInFolderView, (IGMenuItem)m_Separator, 
+                items.AddRange(new IGMenuItem[] {(IGMenuItem)m_LocateInFolderView, new IGMenuItem("-"), 
                                 (IGMenuItem)m_SaveAs, (IGMenuItem)m_References,
                                 (IGMenuItem)m_ViewHistory, (IGMenuItem)m_Build,
                                 (IGMenuItem)m_Rebuild, (IGMenuItem)m_Run,
@@ -421,9 +428,9 @@ namespace Elderen.Win.GUI
 
 		private void OnSendToNavigator(object sender, EventArgs e)
 		{
-			// Assumes the active child is an MdiChildForm that hosts a pane; otherwise child or
+			// Assumes the tab's form is an MdiChildForm that hosts a pane; otherwise child or
 			// its Pane is null and this throws.
-			MdiChildForm child = ActiveMdiChild as MdiChildForm;
+			MdiChildForm child = m_ContextMenuForm as MdiChildForm;
 			Control ctl = child.Pane.Control;
 			RemoveToolWindow(ctl as IToolWindow);
 			// The control is detached from its parent after the pane closes, so it can be placed
@@ -455,10 +462,10 @@ namespace Elderen.Win.GUI
 
 		private void OnCloseAllButThis(object sender, EventArgs e)
 		{
-			// close all windows except active
+			// close all windows except the tab's
    			foreach(Object o in Windows)
 			{
-				if (o != ActiveMdiChild)
+				if (o != m_ContextMenuForm)
 					((Form)o).Close();
 			}
 		}
@@ -507,14 +514,14 @@ namespace Elderen.Win.GUI
 		private void OnLocateInFolderView(object sender, EventArgs e)
 		{
 			// These handlers run only from the document-view context menu, so the cast expects the
-			// active child to be an IDocumentView.
-			KBObject kbo = ((IDocumentView)ActiveMdiChild).Document.Object;
+			// tab's form to be an IDocumentView.
+			KBObject kbo = ((IDocumentView)m_ContextMenuForm).Document.Object;
             UIServices.ModelTree.GetModelTree().SelectNodes(new Artech.Architecture.Common.Objects.KBObject[] { kbo }, true, true);
         }
 
         private void OnViewHistory(object sender, EventArgs e)
         {
-            KBObject kbo = ((IDocumentView)ActiveMdiChild).Document.Object;
+            KBObject kbo = ((IDocumentView)m_ContextMenuForm).Document.Object;
             HistoryManager.Instance.Show(kbo);
         }
 
@@ -548,13 +555,13 @@ namespace Elderen.Win.GUI
 
         private void OnReferences(object sender, EventArgs e)
         {
-            KBObject kbo = ((IDocumentView)ActiveMdiChild).Document.Object;
+            KBObject kbo = ((IDocumentView)m_ContextMenuForm).Document.Object;
             UIServices.CallBrowser.ShowObjectReferences(kbo);
         }
 
         private void OnSaveAs(object sender, EventArgs e)
         {
-            KBObject kbo = ((IDocumentView)ActiveMdiChild).Document.Object;
+            KBObject kbo = ((IDocumentView)m_ContextMenuForm).Document.Object;
             if (kbo != null)
                 UIServices.Objects.Copy(kbo);
         }
@@ -669,6 +676,7 @@ namespace Elderen.Win.GUI
 		{
 			HelpAbout about = new HelpAbout();
 			about.ShowDialog();
+			about.Dispose();
 			return true;
 		}
 
