@@ -156,7 +156,6 @@ namespace Elderen.Tests
             results.Close();
 
             // A test set renamed after it was checked is not run; the closed results window keeps its own results.
-
             results = RunDriver.Run(run => model.Objects.GetAll().Single(o => o.Name == "AddPass").Name = "Renamed", false, "AddPass", "Words");
             Assert.Equal(new[] { "Words:ok Caso1:ok" }, RunDriver.Summary(results));
             Assert.Equal(2, closed.Nodes.Count);
