@@ -36,9 +36,9 @@ namespace Fenvirix.Packages.GXUnit2
             var props = UIServices.KB.CurrentModel.Properties;
             using (var enumerator = props.GetEnumerator())
             {
-                while ((enumerator).MoveNext())
+                while (enumerator.MoveNext())
                 {
-                    extNamespace = (Artech.Common.Properties.Property)enumerator.Current;
+                    extNamespace = enumerator.Current;
                     
                     // The name match is ordinal and case-sensitive, so a property spelled with
                     // different casing is not found.

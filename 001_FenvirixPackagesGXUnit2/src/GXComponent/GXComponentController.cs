@@ -466,7 +466,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                     TestSet ts = (TestSet)kbObj;
                     // Assumes every TestSet has a TestSetPart; if Get returns null, getProcedureId
                     // throws.
-                    TestSetPart tsPart = ((KBPartCollection<KBObject, KBObjectPart>)ts.Parts).Get< TestSetPart>();
+                    TestSetPart tsPart = ts.Parts.Get<TestSetPart>();
 
                     process = new DTTestSetProc(ts.Name, tsPart.getProcedureId());
                     proccesses.Add(process);

@@ -26,10 +26,6 @@ using Fenvirix.Packages.GXUnit2.TestSetComponent;
 #endregion
 
 using System.Collections.ObjectModel;
-using System.Windows.Forms;
-
-using System;
-using System.Collections.Generic;
 
 namespace Fenvirix.Packages.GXUnit2.GXComponent
 {

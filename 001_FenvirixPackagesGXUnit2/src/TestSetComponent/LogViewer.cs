@@ -419,13 +419,11 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
       {
         if (row.Selected)
         {
-          Font myFont = boldRowFont;
-          row.DefaultCellStyle.Font = myFont;
+          row.DefaultCellStyle.Font = boldRowFont;
         }
         else
         {
-          Font myFont = regularRowFont;
-          row.DefaultCellStyle.Font = myFont;
+          row.DefaultCellStyle.Font = regularRowFont;
         }
       }
     }
@@ -436,13 +434,11 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
       {
         if (row.Selected)
         {
-          Font myFont = boldRowFont;
-          row.DefaultCellStyle.Font = myFont;
+          row.DefaultCellStyle.Font = boldRowFont;
         }
         else
         {
-          Font myFont = regularRowFont;
-          row.DefaultCellStyle.Font = myFont;
+          row.DefaultCellStyle.Font = regularRowFont;
         }
       }
     }

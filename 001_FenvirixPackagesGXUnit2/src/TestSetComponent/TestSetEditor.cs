@@ -444,7 +444,6 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent {
             /// </summary>
             protected override void LoadDocument(KBObjectPart data)
             {
-                var testSet = data as TestSetPart;
                 this.TestSetPart.AttachEditor(this);
             }
 

@@ -360,7 +360,7 @@ namespace Elderen.Win.GUI
 			m_ContextMenuForm = e.Tab.Form;
 			// The context menu is filled each time it opens. Close-all-but-this and one of full
 			// screen or restore come first, whichever fits the current mode.
-			items.AddRange( new IGMenuItem[] { (IGMenuItem)m_CloseAllButThis, (IGMenuItem)m_Separator} );
+			items.AddRange( new IGMenuItem[] { m_CloseAllButThis, m_Separator} );
             if (m_FullScreen)
                  e.ContextMenu.MenuItems.Add(m_RestoreWorkspace);
             else
@@ -382,14 +382,14 @@ namespace Elderen.Win.GUI
 				SetMenuItemState(m_ViewNavegation, QueryObjectCmdState(CommandKeys.ElderenUI.ViewNavigation, cmdTarget));
 
                 items = e.ContextMenu.MenuItems;
-                items.AddRange(new IGMenuItem[] {(IGMenuItem)m_LocateInFolderView, new IGMenuItem("-"), 
-                                (IGMenuItem)m_SaveAs, (IGMenuItem)m_References,
-                                (IGMenuItem)m_ViewHistory, (IGMenuItem)m_Build,
-                                (IGMenuItem)m_Rebuild, (IGMenuItem)m_Run,
-                                (IGMenuItem)m_ViewNavegation });
+                items.AddRange(new IGMenuItem[] {m_LocateInFolderView, new IGMenuItem("-"), 
+                                m_SaveAs, m_References,
+                                m_ViewHistory, m_Build,
+                                m_Rebuild, m_Run,
+                                m_ViewNavegation });
             }
             else
-                e.ContextMenu.MenuItems.Add((IGMenuItem)m_SendToNavigator);
+                e.ContextMenu.MenuItems.Add(m_SendToNavigator);
         }
 
 		private void SetMenuItemState(MenuItem menu, CommandState state)
