@@ -17,7 +17,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
        
 
         /// <summary>
-        /// Recibe el nombre de un protocolo y retorna su clave
+        /// Recibe el nombre de un procedimiento y retorna su clave
         /// </summary>
         /// <param name="name"></param>
         /// <returns></returns>

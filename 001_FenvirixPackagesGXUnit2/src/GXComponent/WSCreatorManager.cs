@@ -315,7 +315,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             return true;
         }
 
-        private void createWebService(string p, string source, string rules, Artech.Common.Collections.BaseCollection<Variable> variables, List<EntityReferenceTo> references)
+        private void createWebService(string procedureName, string source, string rules, Artech.Common.Collections.BaseCollection<Variable> variables, List<EntityReferenceTo> references)
         {
             proc.ProcedurePart.Source = source;
             proc.Rules.Source = rules;

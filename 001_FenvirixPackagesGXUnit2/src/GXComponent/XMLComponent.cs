@@ -780,7 +780,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
         }
         #endregion
 
-        public string getXMLRequest(string p, TestCase cp, Collection<UPT> upts, bool runUPTs)
+        public string getXMLRequest(string procedureName, TestCase cp, Collection<UPT> upts, bool runUPTs)
         {
             StringBuilder sb=new StringBuilder();
             StringWriter stringwriter = new StringWriter(sb);
@@ -794,7 +794,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             
 
             xmlWriter.WriteStartElement("procedure");
-            xmlWriter.WriteAttributeString("name",p);
+            xmlWriter.WriteAttributeString("name",procedureName);
             xmlWriter.WriteEndElement();
 
             xmlWriter.WriteStartElement("variables");
@@ -869,7 +869,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             return sb.ToString();
         }
 
-        private string getXMLOutputExpected(string p, TestCase cp)
+        private string getXMLOutputExpected(string procedureName, TestCase cp)
         {
             StringBuilder sb=new StringBuilder();
             StringWriter stringwriter = new StringWriter(sb);
@@ -897,7 +897,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                     if ((cp.parameters[i].getMode()== "OUT") || ((cp.parameters[i].getMode()== "INOUT")))
                     {
                         xmlWriter.WriteStartElement("variable");
-                        xmlWriter.WriteAttributeString("name",p+"_"+cp.parameters[i].getName());
+                        xmlWriter.WriteAttributeString("name",procedureName+"_"+cp.parameters[i].getName());
                         xmlWriter.WriteAttributeString("type",cp.parameters[i].getType());
                         if (!String.IsNullOrEmpty(cp.parameters[i].getValue()))
                             xmlWriter.WriteCData(cp.parameters[i].getValue());
@@ -914,7 +914,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             return sb.ToString();
         }
 
-        public DTTestCaseLog parseXMLResponse(string p, Collection<CheckedParameter> checkedParametersToTest, TestCase cp, string xmlResponse)
+        public DTTestCaseLog parseXMLResponse(string procedureName, Collection<CheckedParameter> checkedParametersToTest, TestCase cp, string xmlResponse)
         {
             /// Collections of: Inputs, Expected, Real, and PVUResults.
             Collection<DTParamLog> inputs = new Collection<DTParamLog>();
@@ -940,7 +940,7 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
                }
             }
 
-            string xmlExpected=getXMLOutputExpected(p,cp);
+            string xmlExpected=getXMLOutputExpected(procedureName,cp);
             XmlTextReader xmlExpectedReader = new XmlTextReader(new StringReader(xmlExpected));
             XmlTextReader xmlResponseReader = new XmlTextReader(new StringReader(xmlResponse));
             xmlExpectedReader.XmlResolver = null;
@@ -960,9 +960,10 @@ namespace Fenvirix.Packages.GXUnit2.GXComponent
             while (!xmlExpectedReader.EOF && xmlExpectedReader.Name!="response")
             {
                 // Expected names are written as the procedure name plus an underscore plus the
-                // parameter name; removing p.Length + 1 characters gets back the bare parameter
-                // name, so p must match the value passed to getXMLOutputExpected.
-                string name = xmlExpectedReader.GetAttribute("name").Remove(0, p.Length + 1);
+                // parameter name; removing procedureName.Length + 1 characters gets back the bare
+                // parameter name, so procedureName must match the value passed to
+                // getXMLOutputExpected.
+                string name = xmlExpectedReader.GetAttribute("name").Remove(0, procedureName.Length + 1);
                 string type = xmlExpectedReader.GetAttribute("type");
                 xmlExpectedReader.Read();
                 // The response reader is advanced twice here and the expected reader once, so the

@@ -482,13 +482,13 @@ namespace Fenvirix.Packages.GXUnit2.TestSetComponent
             if (this.getProcedureId() == -1)
                 return false;
 
-            string protocolName = gxUnitComponent.retrieveProcedureData(this.getProcedureId()).getProcedureName();
+            string procedureName = gxUnitComponent.retrieveProcedureData(this.getProcedureId()).getProcedureName();
 
 
             Collection<TestCase> tCases = this.getTestCases();
             bool result = false;
 
-            Collection<DTParameter> parametersProc = gxUnitComponent.retrieveProcedureParameters(protocolName);
+            Collection<DTParameter> parametersProc = gxUnitComponent.retrieveProcedureParameters(procedureName);
 
             if (tCases.Count != 0) { 
 
