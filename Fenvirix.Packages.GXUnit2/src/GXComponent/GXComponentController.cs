@@ -8,7 +8,6 @@ using Artech.Elderen.Common.CustomTypes;
 using Artech.Architecture.Common.Services;
 using Artech.Architecture.UI.Framework.Services;
 using Artech.Architecture.Common.Objects;
-using Artech.Architecture.Common.Collections;
 using Fenvirix.Packages.GXUnit2.DataTypes;
 using Fenvirix.Packages.GXUnit2.TestSetComponent;
 using Artech.Udm.Framework.References;
